@@ -1,0 +1,200 @@
+using UnityEngine;
+
+/// <summary>
+/// Timed speed power-up: 30 seconds active, then a 1800-second cooldown on the controller's global
+/// clock, both stored in PlayerPrefs across sessions.
+/// </summary>
+public class SmallSpeed : MonoBehaviour
+{
+    private bool isActive = false;
+    public Upgrade myUpgrade;
+
+    public UIButton[] myBtns;
+    public UI2DSprite[] myFades;
+    public UILabel[] myCDs;
+
+    public BigSpeed myPremium;
+
+    private GameController gameController;
+
+    public float pastTime = 0;
+    private float textTimer = 0;
+    private float fadeTimer = 0;
+    private float abilityCD = 1800;
+    private float abitityTime = 30;
+    public float cooldown = 1800;
+
+    private bool canShow = false;
+
+    private float globalTime;
+
+    private float updateTimer;
+
+    private float saveTimer;
+
+    private string abLeft = "SmallSpeedLeft";
+    private string abCD = "SmallSpeedCD";
+
+
+    void Start()
+    {
+        gameController = GameController.Instance;
+
+        // Defaults to 0 remaining, so a first launch starts with the power-up off.
+        abitityTime = PlayerPrefs.GetFloat(abLeft, 0);
+        pastTime = PlayerPrefs.GetFloat(abCD, (float)abilityCD);
+    }
+
+    public void ActivateMe()
+    {
+        ///bonus abilities
+        fadeTimer = 0;
+        SoundPlayer.Instance.PlaySound(SoundPlayer.Instance.sounds["Bonus"]);
+        abitityTime = 30;
+        Save();
+
+        // Marks the cooldown start at activation; pastTime ends up as the current clock.
+        PlayerPrefs.SetFloat(abCD, (float)globalTime);
+        pastTime = PlayerPrefs.GetFloat(abCD, (float)abilityCD);
+        pastTime = globalTime;
+        AchieveManager.Instance.AddLevel(AchieveManager.Type.PowerUps, 1);
+    }
+
+    void Save()
+    {
+        PlayerPrefs.SetFloat(abLeft, abitityTime);
+    }
+
+    void Update()
+    {
+        updateTimer -= Time.deltaTime;
+        textTimer -= Time.deltaTime;
+        fadeTimer -= Time.deltaTime;
+
+        saveTimer -= Time.deltaTime;
+        // Saves every 3 seconds until the remaining time falls below -5, so an expired timer is
+        // not rewritten every few seconds.
+        if (saveTimer <= 0 && abitityTime >= -5)
+        {
+            Save();
+            saveTimer = 3;
+        }
+
+
+        globalTime = gameController.globalTime;
+
+        // A saved start time later than the current clock is replaced by abilityCD.
+        if (pastTime > globalTime)
+        {
+            pastTime = abilityCD;
+        }
+
+        // Seconds of cooldown left; 900 seconds after activation this is 900 and the fill is 0.5.
+        cooldown = abilityCD - (globalTime - pastTime);
+
+        if (fadeTimer <= 0)
+        {
+            for (int i = 0; i < myFades.Length; i++)
+            {
+                myFades[i].fillAmount = (float)cooldown / (float)abilityCD;
+            }
+            fadeTimer = 1;
+        }
+
+        // While the premium speed runs, this timer is frozen and the multiplier stays at 1.
+        if (!myPremium.isActive)
+        {
+            abitityTime -= Time.deltaTime;
+            if (abitityTime <= 0)
+            {
+                isActive = false;
+                for (int i = 0; i < myCDs.Length; i++)
+                {
+                    if (myCDs[i].gameObject.activeInHierarchy)
+                    {
+                        myCDs[i].gameObject.SetActive(false);
+                    }
+                }
+            }
+            else
+            {
+                isActive = true;
+                for (int i = 0; i < myCDs.Length; i++)
+                {
+                    if (!myCDs[i].gameObject.activeInHierarchy)
+                    {
+                        myCDs[i].gameObject.SetActive(true);
+                    }
+                    if (textTimer <= 0)
+                    {
+                        if (myCDs[i].gameObject.activeInHierarchy && abitityTime >= 0)
+                        {
+                            myCDs[i].text = abitityTime.ToString("0");
+                        }
+
+                        textTimer = 1;
+                    }
+
+                }
+            }
+
+
+
+            if (cooldown <= 0)
+            {
+
+                if (myFades[0].gameObject.activeSelf)
+                {
+                    myFades[0].gameObject.SetActive(false);
+                }
+
+            }
+            else
+            {
+                if (!myFades[0].gameObject.activeSelf)
+                {
+                    myFades[0].gameObject.SetActive(true);
+                }
+            }
+
+            if (isActive)
+            {
+                // Multiplier grows 0.001 per upgrade level, e.g. level 50 gives 1.2.
+                gameController.ApplySpeed1(1.15f + 0.001f * myUpgrade.level);
+            }
+            else
+            {
+
+                gameController.ApplySpeed1(1f);
+            }
+        }
+        else
+        {
+
+            gameController.ApplySpeed1(1f);
+        }
+
+
+        // The button shows only if the upgrade is bought, the effect is running or ready, and the
+        // premium version is not active.
+        canShow = myUpgrade.level > 0 && ((abitityTime >= 0) || cooldown <= 0) && !myPremium.isActive;
+
+        if (canShow)
+        {
+            if (!myBtns[0].gameObject.activeInHierarchy)
+            {
+                myBtns[0].gameObject.SetActive(true);
+            }
+        }
+        else
+        {
+            if (myBtns[0].gameObject.activeInHierarchy)
+            {
+                myBtns[0].gameObject.SetActive(false);
+            }
+
+        }
+
+        updateTimer = 1;
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Lock kinds and reward kinds, each starting at 0.
+/// </summary>
+public enum TypeOfLock { Simple,  Shop }
+
+public enum TypeOfReward { Free, Video };
