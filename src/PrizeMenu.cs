@@ -4,6 +4,14 @@ public class PrizeMenu : MonoBehaviour {
 
 	public static PrizeMenu Instance;
 
+	/// <summary>
+	/// Crystal counts of the fixed prizes: the free chest pays one, the five-crystals offer five.
+	/// </summary>
+	public static class Type {
+		public const int Chest = 1;
+		public const int Crystals = 5;
+	}
+
 	GameController gameController;
 	UIController uiController;
 

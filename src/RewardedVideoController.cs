@@ -117,6 +117,7 @@ public class RewardedVideoController : MonoBehaviour
         // Set first, because InitLockItems below calls InitLockItem on each item, which reads
         // Instance.
         Instance = this;
+        if (clearPrefsOnStart) PlayerPrefs.DeleteAll();
 
         //add listeners
 

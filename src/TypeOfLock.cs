@@ -3,6 +3,6 @@ using UnityEngine;
 /// <summary>
 /// Lock kinds and reward kinds, each starting at 0.
 /// </summary>
-public enum TypeOfLock { Simple,  Shop }
+public enum TypeOfLock { SimpleLock,  Shop }
 
 public enum TypeOfReward { Free, Video };

@@ -37,7 +37,7 @@ public class UpgradeManager : MonoBehaviour {
 
 	public enum Group
 	{
-		racer = 0,
+		tap = 0,
 		boosters,
 		premium,
 		car,
