@@ -391,31 +391,38 @@ namespace UnityEngine
             a.id < b.id ? ((long)a.id << 32) | (uint)b.id : ((long)b.id << 32) | (uint)a.id;
 
         /// <summary>After each fixed step: a pair of enabled colliders on active objects, one of them a trigger,
-        /// that overlaps on world x now and did not in the last step sends OnTriggerEnter(other) to both objects.</summary>
+        /// that overlaps on world x now and did not in the last step sends OnTriggerEnter(other) to both objects.
+        /// Pairs are swept in order of their left edges; the messages go in the colliders' creation order.</summary>
         static void CheckTriggers()
         {
-            var live = new List<(Collider c, float x, float w)>();
+            var live = new List<(Collider c, float x, float w, int n)>();
             foreach (Collider c in colliders)
                 if (!c.destroyed && c.enabled && c.gameObject.activeInHierarchy)
-                    live.Add((c, c.transform.position.x, c.width * Math.Abs(c.transform.lossyScale.x)));
+                    live.Add((c, c.transform.position.x, c.width * Math.Abs(c.transform.lossyScale.x), live.Count));
+            live.Sort((p, q) => (p.x - p.w / 2f).CompareTo(q.x - q.w / 2f));
             var now = new HashSet<long>();
-            var enter = new List<(Collider, Collider)>();
+            var enter = new List<(int n, int m, Collider a, Collider b)>();
             for (int i = 0; i < live.Count; i++)
-                for (int j = i + 1; j < live.Count; j++)
+            {
+                double right = live[i].x + live[i].w / 2.0 + 1e-6 * (1 + Math.Abs(live[i].x) + live[i].w);
+                for (int j = i + 1; j < live.Count && live[j].x - live[j].w / 2.0 <= right; j++)
                 {
-                    Collider a = live[i].c, b = live[j].c;
+                    var (p, q) = live[i].n < live[j].n ? (live[i], live[j]) : (live[j], live[i]);
+                    Collider a = p.c, b = q.c;
                     if (!a.isTrigger && !b.isTrigger || ReferenceEquals(a.gameObject, b.gameObject)) continue;
                     if (ignoredLayers[a.gameObject.layer & 31, b.gameObject.layer & 31]) continue;
                     long key = PairKey(a, b);
-                    if (ignoredPairs.Contains(key) || Math.Abs(live[i].x - live[j].x) > (live[i].w + live[j].w) / 2f) continue;
+                    if (ignoredPairs.Contains(key) || Math.Abs(p.x - q.x) > (p.w + q.w) / 2f) continue;
                     now.Add(key);
-                    if (!overlaps.Contains(key)) enter.Add((a, b));
+                    if (!overlaps.Contains(key)) enter.Add((p.n, q.n, a, b));
                 }
+            }
             overlaps = now;
-            foreach ((Collider a, Collider b) in enter)
+            enter.Sort((e, f) => e.n != f.n ? e.n.CompareTo(f.n) : e.m.CompareTo(f.m));
+            foreach (var e in enter)
             {
-                Send(a.gameObject, "OnTriggerEnter", b);
-                Send(b.gameObject, "OnTriggerEnter", a);
+                Send(e.a.gameObject, "OnTriggerEnter", e.b);
+                Send(e.b.gameObject, "OnTriggerEnter", e.a);
             }
         }
 

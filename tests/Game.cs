@@ -1,0 +1,63 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// A game started as the player starts it, on its own prefs file, driven by the player's
+/// commands.
+/// </summary>
+public class Game : IDisposable
+{
+	public readonly string Prefs = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".prefs");
+
+	/// <summary>
+	/// Starts the player; with skipIntro the comic and tutorial are marked as seen first.
+	/// </summary>
+	public Game(bool skipIntro = true, string prefs = null)
+	{
+		if (prefs != null) File.WriteAllText(Prefs, prefs);
+		else if (skipIntro) File.WriteAllText(Prefs, "i\tComic\t1\ni\tTutorial\t1\n");
+		Player.Start(Prefs);
+		Run("wait 4");
+		Assert.Equal(1, Engine.ActiveScene);
+	}
+
+	/// <summary>
+	/// Quits and starts again on the same prefs, as a player coming back.
+	/// </summary>
+	public void Restart()
+	{
+		Run("quit");
+		Player.Start(Prefs);
+		Run("wait 4");
+	}
+
+	public string Run(params string[] lines)
+	{
+		return string.Join("\n", lines.Select(Player.Run).Where(s => s != ""));
+	}
+
+	/// <summary>
+	/// The text of the active label of that name.
+	/// </summary>
+	public string Text(string name)
+	{
+		GameObject go = Player.Find(name);
+		Assert.True(go != null, name + " is not on screen");
+		return go.GetComponent<UILabel>().text;
+	}
+
+	public bool Shown(string name)
+	{
+		return Player.Find(name) != null;
+	}
+
+	public void Dispose()
+	{
+		File.Delete(Prefs);
+	}
+}
