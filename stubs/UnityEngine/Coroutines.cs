@@ -3,58 +3,41 @@
 using System.Collections;
 using System.Collections.Generic;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public class YieldInstruction { }
+
+/// <summary>Waits seconds of game (scaled) time, counted from each yield, so one instance can be reused.</summary>
+public sealed class WaitForSeconds : YieldInstruction
 {
-    public class YieldInstruction { }
-
-    /// <summary>Waits seconds of game (scaled) time, counted from each yield, so one instance can be reused.</summary>
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float seconds;
-        public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
-
-    /// <summary>Waits seconds of real (unscaled) time, counted from each yield.</summary>
-    public class WaitForSecondsRealtime
-    {
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-    }
-
-    /// <summary>A running routine; yielding it waits until it ends.</summary>
-    public sealed class Coroutine : YieldInstruction
-    {
-        internal MonoBehaviour owner;
-        internal IEnumerator first;
-        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        internal object wait;
-        internal double until;
-        internal int frame;
-        internal bool done;
-    }
-
-    /// <summary>A scene load (SceneManager.LoadSceneAsync) or an unload of assets; yielding it waits until isDone.</summary>
-    public class AsyncOperation : YieldInstruction
-    {
-        internal int scene = -1, steps;
-        public bool isDone { get; internal set; }
-        public float progress { get; internal set; }
-        /// <summary>While false, a scene load stops at progress 0.9.</summary>
-        public bool allowSceneActivation { get; set; } = true;
-    }
+    internal readonly float seconds;
+    public WaitForSeconds(float seconds) { this.seconds = seconds; }
 }
 
-namespace UnityEngine.SceneManagement
+/// <summary>Waits seconds of real (unscaled) time, counted from each yield.</summary>
+public class WaitForSecondsRealtime
 {
-    public static class SceneManager
-    {
-        /// <summary>Progress climbs by 0.1 a frame to 0.9; then, once allowSceneActivation is true, the
-        /// registered scene replaces the current one and isDone becomes true.</summary>
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
-        {
-            var op = new AsyncOperation { scene = sceneBuildIndex };
-            Engine.asyncOps.Add(op);
-            return op;
-        }
-    }
+    public float waitTime { get; set; }
+    public WaitForSecondsRealtime(float time) { waitTime = time; }
+}
+
+/// <summary>A running routine; yielding it waits until it ends.</summary>
+public sealed class Coroutine : YieldInstruction
+{
+    internal MonoBehaviour owner;
+    internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+    internal object wait;
+    internal double until;
+    internal int frame;
+    internal bool done;
+}
+
+/// <summary>A scene load (SceneManager.LoadSceneAsync) or an unload of assets; yielding it waits until isDone.</summary>
+public class AsyncOperation : YieldInstruction
+{
+    internal int scene = -1, steps;
+    public bool isDone { get; internal set; }
+    public float progress { get; internal set; }
+    /// <summary>While false, a scene load stops at progress 0.9.</summary>
+    public bool allowSceneActivation { get; set; } = true;
 }

@@ -2,109 +2,95 @@
 using System;
 using System.Collections.Generic;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public sealed class GameObject : Object
 {
-    public sealed class GameObject : Object
+    internal readonly List<Component> components = new List<Component>();
+    internal bool activeFlag = true, isPrefab;
+
+    public Transform transform { get; }
+    public string tag { get; set; } = "Untagged";
+    public int layer { get; set; }
+
+    public GameObject() : this("New Game Object") { }
+
+    /// <summary>During a scene build it waits for the scene's wake; otherwise it is live at once.</summary>
+    public GameObject(string name)
     {
-        internal readonly List<Component> components = new List<Component>();
-        internal bool activeFlag = true, isPrefab;
+        this.name = name;
+        transform = new Transform();
+        Attach(transform);
+        Engine.objects.Add(this);
+    }
 
-        public Transform transform { get; }
-        public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
+    public GameObject gameObject => this;
+    public bool activeSelf => activeFlag;
+    /// <summary>False for prefabs, as for Unity's prefab assets.</summary>
+    public bool activeInHierarchy =>
+        activeFlag && !destroyed && !isPrefab && (transform.parentT is null || transform.parentT.gameObject.activeInHierarchy);
 
-        public GameObject() : this("New Game Object") { }
+    /// <summary>Runs OnEnable/OnDisable (and a first Awake) down the tree when that changes its state.</summary>
+    public void SetActive(bool value)
+    {
+        if (activeFlag == value) return;
+        bool was = activeInHierarchy;
+        activeFlag = value;
+        Engine.ActiveChanged(this, was);
+    }
 
-        /// <summary>During a scene build it waits for the scene's wake; otherwise it is live at once.</summary>
-        public GameObject(string name)
-        {
-            this.name = name;
-            transform = new Transform();
-            Attach(transform);
-            Engine.objects.Add(this);
-        }
+    public bool CompareTag(string t) => tag == t;
 
-        public GameObject gameObject => this;
-        public bool activeSelf => activeFlag;
-        /// <summary>False for prefabs, as for Unity's prefab assets.</summary>
-        public bool activeInHierarchy =>
-            activeFlag && !destroyed && !isPrefab && (transform.parentT is null || transform.parentT.gameObject.activeInHierarchy);
+    /// <summary>The first active scene object with this name; "A/B" asks for B under A, "/A" for a root.</summary>
+    public static GameObject Find(string name) => Engine.Find(name);
 
-        /// <summary>Runs OnEnable/OnDisable (and a first Awake) down the tree when that changes its state.</summary>
-        public void SetActive(bool value)
-        {
-            if (activeFlag == value) return;
-            bool was = activeInHierarchy;
-            activeFlag = value;
-            Engine.ActiveChanged(this, was);
-        }
+    public T GetComponent<T>()
+    {
+        foreach (Component c in components) if (c is T t) return t;
+        return default;
+    }
 
-        public bool CompareTag(string t) => tag == t;
+    public Component GetComponent(Type type)
+    {
+        foreach (Component c in components) if (type.IsInstanceOfType(c)) return c;
+        return null;
+    }
 
-        /// <summary>The first active scene object with this name; "A/B" asks for B under A, "/A" for a root.</summary>
-        public static GameObject Find(string name) => Engine.Find(name);
+    /// <summary>This object's and its descendants' components, depth first.</summary>
+    public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+    {
+        var list = new List<T>();
+        if (includeInactive || activeInHierarchy || (isPrefab && activeFlag)) Collect(this, includeInactive, list);
+        return list.ToArray();
+    }
 
-        public T GetComponent<T>()
-        {
-            foreach (Component c in components) if (c is T t) return t;
-            return default;
-        }
+    static void Collect<T>(GameObject go, bool includeInactive, List<T> list)
+    {
+        foreach (Component c in go.components) if (c is T t) list.Add(t);
+        foreach (Transform ch in go.transform.children)
+            if (includeInactive || ch.gameObject.activeFlag) Collect(ch.gameObject, includeInactive, list);
+    }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in components) if (type.IsInstanceOfType(c)) return c;
-            return null;
-        }
+    /// <summary>Adds the components named by [RequireComponent] first; Awake and OnEnable run at once
+    /// when the object is active (and not being built).</summary>
+    public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
-        public T[] GetComponents<T>()
-        {
-            var list = new List<T>();
-            foreach (Component c in components) if (c is T t) list.Add(t);
-            return list.ToArray();
-        }
+    public Component AddComponent(Type type)
+    {
+        if (type == typeof(Transform)) return transform;
+        foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+            if (GetComponent(r.type) is null) AddComponent(r.type);
+        var c = (Component)Activator.CreateInstance(type);
+        Attach(c);
+        if (c is MonoBehaviour m) Engine.Wake(m);
+        return c;
+    }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            T[] all = GetComponentsInChildren<T>(includeInactive);
-            return all.Length > 0 ? all[0] : default;
-        }
-
-        /// <summary>This object's and its descendants' components, depth first.</summary>
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            if (includeInactive || activeInHierarchy || (isPrefab && activeFlag)) Collect(this, includeInactive, list);
-            return list.ToArray();
-        }
-
-        static void Collect<T>(GameObject go, bool includeInactive, List<T> list)
-        {
-            foreach (Component c in go.components) if (c is T t) list.Add(t);
-            foreach (Transform ch in go.transform.children)
-                if (includeInactive || ch.gameObject.activeFlag) Collect(ch.gameObject, includeInactive, list);
-        }
-
-        /// <summary>Adds the components named by [RequireComponent] first; Awake and OnEnable run at once
-        /// when the object is active (and not being built).</summary>
-        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
-
-        public Component AddComponent(Type type)
-        {
-            if (type == typeof(Transform)) return transform;
-            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                if (GetComponent(r.type) is null) AddComponent(r.type);
-            var c = (Component)Activator.CreateInstance(type);
-            Attach(c);
-            if (c is MonoBehaviour m) Engine.Wake(m);
-            return c;
-        }
-
-        internal void Attach(Component c)
-        {
-            c.gameObject = this;
-            components.Add(c);
-            if (c is MonoBehaviour m) Engine.behaviours.Add(m);
-            else if (c is Collider col) Engine.colliders.Add(col);
-        }
+    internal void Attach(Component c)
+    {
+        c.gameObject = this;
+        components.Add(c);
+        if (c is MonoBehaviour m) Engine.behaviours.Add(m);
+        else if (c is Collider col) Engine.colliders.Add(col);
     }
 }
