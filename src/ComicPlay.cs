@@ -42,6 +42,7 @@ public class ComicPlay : MonoBehaviour {
 				frames[3].SetActive(true);
 				frames[4].SetActive(true);
 				frames[5].SetActive(true);
+				canClick = false;
 				StartCoroutine(CanClick());
 				clicks++;
 			}

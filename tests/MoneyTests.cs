@@ -1,0 +1,109 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Jobs 4 to 6: taps, passive income, offline earnings.
+/// </summary>
+public class MoneyTests
+{
+	static string Away(double seconds, string more = "")
+	{
+		// The clock was last saved `seconds` ago, when the game was at 200000 s.
+		return "i\tComic\t1\ni\tTutorial\t1\nf\tGlobalTime\t200000\nf\tClockTime\t200000\ns\tClockStamp\t"
+			+ DateTime.UtcNow.AddSeconds(-seconds).Ticks + "\n" + more;
+	}
+
+	[Fact]
+	public void TapPaysShowsCountsAndDropsACoinThatPaysOnArrival()
+	{
+		using (Game g = new Game()) {
+			g.Run("press TapArea", "release TapArea");
+			Assert.Equal(1f, GameController.Instance.money);
+			Assert.Equal("1", g.Text("TapText1"));
+			Assert.Equal(1, StatisticsManager.Instance.GetStat(StatisticsManager.Type.totalTaps));
+			Assert.Single(Engine.SceneObjects, o => o.name.StartsWith("Coin("));
+			g.Run("wait 3.5");
+			// The coin pays 1 with the reward multiplier of 2.
+			Assert.Equal(3f, GameController.Instance.money);
+			Assert.DoesNotContain(Engine.SceneObjects, o => o.name.StartsWith("Coin("));
+		}
+	}
+
+	[Fact]
+	public void CriticalTapPaysAndShowsTwice()
+	{
+		using (Game g = new Game()) {
+			GameController.Instance.ApplyCrit2(100);
+			g.Run("press TapArea", "release TapArea");
+			Assert.Equal(2f, GameController.Instance.money);
+			Assert.Equal("2", g.Text("TapText1"));
+			Assert.Equal(70, Player.Find("TapText1").GetComponent<UILabel>().fontSize);
+		}
+	}
+
+	[Fact]
+	public void PassiveIncomeGrowsEachSecondWithTheSpeedBoost()
+	{
+		using (Game g = new Game(prefs: "i\tComic\t1\ni\tTutorial\t1\ni\tLevel23\t1\n")) {
+			// The first car shows 10 MPS.
+			g.Run("click Tab1");
+			Assert.Equal("10 MPS", g.Text("Car1Text"));
+			float start = GameController.Instance.money;
+			g.Run("wait 2");
+			Assert.Equal(start + 20, GameController.Instance.money, 1);
+			Assert.Equal("10", g.Text("IncomeText1"));
+			GameController.Instance.ApplySpeed2(1.5f);
+			start = GameController.Instance.money;
+			g.Run("wait 1");
+			Assert.Equal(start + 15, GameController.Instance.money, 1);
+		}
+	}
+
+	[Fact]
+	public void OfflineEarningsOfferThreeWaysToCollect()
+	{
+		// 1000 s away: 1000 / 30 * 60 = 1980, shown with the multiplier of 2.
+		using (Game g = new Game(prefs: Away(1000, "i\tcrystals\t5\n"))) {
+			Assert.Equal("3.96K", g.Text("OfflineX1Amount"));
+			Assert.Equal("7.92K", g.Text("OfflineX2Amount"));
+			Assert.Equal("11.88K", g.Text("OfflineX3Amount"));
+			g.Run("click OfflineX3");
+			Assert.Equal(11880f, GameController.Instance.money);
+			Assert.Equal(2, GameController.Instance.crystals);
+			Assert.False(g.Shown("OfflinePopup"));
+		}
+		using (Game g = new Game(prefs: Away(1000))) {
+			g.Run("click OfflineX2");
+			Assert.Equal(7920f, GameController.Instance.money);
+		}
+		using (Game g = new Game(prefs: Away(1000))) {
+			GoogleMobileAds.Api.RewardBasedVideoAd.FailNext = true;
+			g.Run("click OfflineX2");
+			Assert.Equal(3960f, GameController.Instance.money);
+		}
+		using (Game g = new Game(prefs: Away(1000))) {
+			g.Run("click OfflineX3");
+			Assert.Equal(3960f, GameController.Instance.money);
+		}
+	}
+
+	[Fact]
+	public void OfflineEarningsHaveAMinimumAndACap()
+	{
+		using (Game g = new Game(prefs: Away(100))) {
+			Assert.False(g.Shown("OfflinePopup"));
+		}
+		using (Game g = new Game(prefs: Away(200).Replace("i\tTutorial\t1\n", ""))) {
+			Assert.False(g.Shown("OfflinePopup"));
+		}
+		// At most 1 h plus 1 min per level of the garage: 3660 s at level 1; the garage's 50 MPS
+		// make rewards 12.5 times larger.
+		using (Game g = new Game(prefs: Away(100000, "i\tLevel19\t1\n"))) {
+			Assert.Equal(12.5f, GameController.Instance.globalPassiveBoost, 3);
+			g.Run("click OfflineX1");
+			Assert.Equal(3660 / 30 * 60 * 2 * 12.5f, GameController.Instance.money, 0);
+		}
+	}
+}
