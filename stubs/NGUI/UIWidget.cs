@@ -4,7 +4,7 @@ using UnityEngine;
 
 public abstract class UIRect : MonoBehaviour
 {
-	/// <summary>The left edge's offset. Setting `absolute` moves the owner's transform.localPosition.x there at once.</summary>
+	/// <summary>The left edge's offset; the owner's transform.localPosition.x follows it when the owner updates.</summary>
 	public class AnchorPoint
 	{
 		internal readonly UIRect owner;
@@ -15,13 +15,22 @@ public abstract class UIRect : MonoBehaviour
 			set
 			{
 				owner.mLeftAbsolute = value;
-				Vector3 p = owner.transform.localPosition;
-				owner.transform.localPosition = new Vector3(value, p.y, p.z);
+				owner.mAnchorChanged = true;
 			}
 		}
 	}
 
 	[SerializeField] protected int mLeftAbsolute;
+	bool mAnchorChanged;
+
+	/// <summary>As NGUI does, a changed anchor moves the widget when the widget updates.</summary>
+	void Update()
+	{
+		if (!mAnchorChanged) return;
+		mAnchorChanged = false;
+		Vector3 p = transform.localPosition;
+		transform.localPosition = new Vector3(mLeftAbsolute, p.y, p.z);
+	}
 	AnchorPoint mLeftAnchor;
 	public AnchorPoint leftAnchor
 	{
