@@ -20,6 +20,8 @@ public static partial class Scenes
 		GameObject shopButton = Button("ShopButton", hud).gameObject;
 		Caption("ShopButtonLabel", shopButton, "Shop", "Магазин");
 		shop = Popup("ShopPopup", shopButton, true);
+		// The popup marked as an ad: its interstitial waits in real time, which the pause leaves running.
+		shopButton.GetComponent<OpenPopup>().isAds = true;
 
 		FreeChest free = Add<FreeChest>("FreeChest", hud);
 		free.myButton = Button("FreeChestButton", free.gameObject, free.Click).gameObject;
@@ -39,9 +41,10 @@ public static partial class Scenes
 		confAds.txtMoney = Label("AdsChestMoney", confAds.gameObject);
 		ads.moneyText = confAds.txtMoney;
 
-		FiveCrystals five = Add<FiveCrystals>("FiveCrystals", shop);
+		// On the hud: its countdown runs on scaled time, which stops while the shop is open.
+		FiveCrystals five = Add<FiveCrystals>("FiveCrystals", hud);
 		five.gameObject.AddComponent<UIButton>();
-		five.fader = Fader("FiveCrystalsShade", shop, five.gameObject).gameObject;
+		five.fader = Fader("FiveCrystalsShade", hud, five.gameObject).gameObject;
 		five.cdText = Label("FiveCrystalsTime", five.gameObject);
 		five.confirmation = Confirmation<ConfirmationFive>("FiveConfirm", "Watch a video for 5 crystals?", "Посмотреть видео за 5 кристаллов?", c => c.AdsYes);
 
@@ -150,8 +153,8 @@ public static partial class Scenes
 		rvc.currencyLabel = Label("ShopCurrency", shop);
 		GameObject multiplier = Obj("MultiplierPanel", shop, false);
 		rvc.multiplierLabel = Label("Multiplier", multiplier);
-		rvc.simpleLockUI = Sprite("SimpleLock", shop).gameObject;
-		rvc.shopLockUI = Sprite("ShopLock", shop).gameObject;
+		rvc.simpleLockUI = Sprite("SimpleLock", shop, false).gameObject;
+		rvc.shopLockUI = Sprite("ShopLock", shop, false).gameObject;
 		rvc.simpleLockDialogUI = Obj("SimpleLockDialog", shop, false);
 		Caption("SimpleLockText", rvc.simpleLockDialogUI, "Watch a video to unlock?", "Посмотреть видео, чтобы открыть?");
 		Button("SimpleLockYes", rvc.simpleLockDialogUI, rvc.SimpleLockDialogYes);
@@ -166,13 +169,17 @@ public static partial class Scenes
 		Button("RewardYes", rvc.rewardDialogUI, rvc.RewardDialogYes);
 		Button("RewardNo", rvc.rewardDialogUI, rvc.CloseRewardDialog);
 
-		// One list of lock items: a skin that a video opens, then two bought with the currency.
+		// One list of lock items: a skin that a video opens, then two bought with the currency. All
+		// three are shown at once, so each has its own lock (a global lock stands for the one item
+		// on show).
 		ListOfList list = new ListOfList();
 		TypeOfLock[] kinds = { TypeOfLock.SimpleLock, TypeOfLock.Shop, TypeOfLock.Shop };
 		for (int i = 0; i < kinds.Length; i++) {
 			LockItem item = Add<LockItem>("Skin" + (i + 1), shop);
 			item.typeLock = kinds[i];
 			item.lockOnStart = true;
+			item.useGlobalLock = false;
+			item.localLockUI = Sprite("Skin" + (i + 1) + "Lock", item.gameObject, false).gameObject;
 			Button("Skin" + (i + 1) + "Buy", item.gameObject, item.ShowLockDialog);
 			list.listItems.Add(new ListItem { lockItem = item });
 		}

@@ -135,6 +135,7 @@ public class Roulette : MonoBehaviour {
 		PlayerPrefs.SetFloat ("RouletteCD", gc.globalTime);
 		pastTime = PlayerPrefs.GetFloat ("RouletteCD", freeCD);
 		pastTime = gc.globalTime;
+		coins--;
 		ApplyRotation ();
 	}
 
@@ -169,8 +170,6 @@ public class Roulette : MonoBehaviour {
         isToGive = true;
         // All buttons stay disabled until the tween finishes; Update then re-enables them and pays
         // the prize.
-        coins--;
-
         theButton.isEnabled = false;
         adsButton.isEnabled = false;
         cryButton.isEnabled = false;
