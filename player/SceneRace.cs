@@ -70,7 +70,8 @@ public static partial class Scenes
 			names.Add(Text(en, ru));
 		}
 		G = UpgradeManager.Group.tap;
-		Info("Tap", "Tap power", "Сила тапа", G, 0, 1000, 10, 1.07f, 1, 1.2f, "Money per tap: ", "Денег за тап: ");
+		// Money per tap compounds as fast as the price (x1.07 a level), so 1000 levels stay within a float.
+		Info("Tap", "Tap power", "Сила тапа", G, 0, 1000, 10, 1.07f, 1, 1.07f, "Money per tap: ", "Денег за тап: ");
 		G = UpgradeManager.Group.boosters;
 		Info("SmallCrit", "Lucky strike", "Удачный удар", G, 2, 100, 500, 1.3f, 1, 1, "Crit chance {0}% for 30 s", "Шанс крита {0}% на 30 с");
 		Info("TapTap", "Auto taps", "Автотапы", G, 3, 100, 700, 1.3f, 1, 1, "{0} taps per second for 30 s", "{0} тапов в секунду на 30 с");

@@ -69,6 +69,7 @@ public class GameController : MonoBehaviour
 	public bool recentAds;
 
 	float crit1, crit2, commonCrit, x2Money = 1;
+	double clock; // globalTime kept in double: a float at two days in drops most of each frame's time
 	float secondTimer, guiTimer, animatorTimer;
 	bool isBuyTutorialShown;
 
@@ -84,7 +85,7 @@ public class GameController : MonoBehaviour
 		isHallow = PlayerPrefs.GetInt("IsHallow", 0) == 1;
 		isXmas = PlayerPrefs.GetInt("IsXmas", 0) == 1;
 		isCustomHeroChoice = PlayerPrefs.GetInt("IsCustomHeroChoice", 0) == 1;
-		globalTime = PlayerPrefs.GetFloat("ClockTime", 2 * 86400f);
+		clock = PlayerPrefs.GetFloat("ClockTime", 2 * 86400f);
 		CatchUpClock();
 		SetLevelDistance(1);
 	}
@@ -114,8 +115,9 @@ public class GameController : MonoBehaviour
 		long stamp;
 		if (long.TryParse(PlayerPrefs.GetString("ClockStamp", ""), out stamp)) {
 			double away = (DateTime.UtcNow.Ticks - stamp) / (double)TimeSpan.TicksPerSecond;
-			if (away > 0) globalTime += (float)away;
+			if (away > 0) clock += away;
 		}
+		globalTime = (float)clock;
 	}
 
 	void Save()
@@ -131,7 +133,7 @@ public class GameController : MonoBehaviour
 		money += val;
 		StatisticsManager.Instance.AddStat(StatisticsManager.Type.totalGold, val);
 		AchieveManager.Instance.AddLevel(AchieveManager.Type.TotalGold, val);
-		UpdateCurrencyGold();
+		UpdateGUI(false);
 	}
 
 	public void AddMoney(float val)
@@ -288,7 +290,8 @@ public class GameController : MonoBehaviour
 		StatisticsManager.Instance.SetStat(StatisticsManager.Type.tapMult, totalMpt);
 		StatisticsManager.Instance.SetStat(StatisticsManager.Type.critChance, CritChance());
 		StatisticsManager.Instance.SetStat(StatisticsManager.Type.speedBonus, playerBoost);
-		UpdateGUI(true);
+		// Labels only: a max purchase spends the costMax it had before BuyBoost, which a button check recomputes.
+		UpdateGUI(false);
 	}
 
 	/// <summary>
@@ -296,7 +299,7 @@ public class GameController : MonoBehaviour
 	/// </summary>
 	public void UpdateGUI(bool updateButtons)
 	{
-		UpdateCurrencyGold();
+		if (UIController.Instance) moneyLabel.text = UIController.Instance.MoneyParser(money);
 		crystalsLabel.text = crystals.ToString();
 		if (!updateButtons || UpgradeManager.Instance == null) return;
 		foreach (List<Upgrade> list in new[] { upgrades, boosterUpgrades, carUpgrades, commonUpgrades, petUpgrades }) {
@@ -307,9 +310,12 @@ public class GameController : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The money label and the buy buttons: a x1 / x10 / max switch ends here.
+	/// </summary>
 	public void UpdateCurrencyGold()
 	{
-		if (UIController.Instance) moneyLabel.text = UIController.Instance.MoneyParser(money);
+		UpdateGUI(true);
 	}
 
 	public void EndTutorial()
@@ -339,7 +345,8 @@ public class GameController : MonoBehaviour
 
 	void Update()
 	{
-		globalTime += Time.unscaledDeltaTime;
+		clock += Time.unscaledDeltaTime;
+		globalTime = (float)clock;
 		tapCd -= Time.deltaTime;
 		animatorTimer -= Time.deltaTime;
 		if (animatorTimer <= 0) isTutorialAnimatorActive = false;
