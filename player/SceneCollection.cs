@@ -78,6 +78,8 @@ public static partial class Scenes
 			new[] { "Hero card", "Карта героя" }, new[] { "Money per tap +1%", "Денег за тап +1%" }, new[] { "Passive income +1%", "Пассивный доход +1%" },
 			new[] { "Crit chance +1%", "Шанс крита +1%" }, new[] { "Race speed +1%", "Скорость гонки +1%" } };
 		info.bonuses = Many(5, i => Caption("CardBonus" + i, ci, bonus[i][0], bonus[i][1]));
+		// Hidden until CardInfo shows the card's own bonuses.
+		foreach (UILabel b in info.bonuses) b.gameObject.SetActive(false);
 		info.upgrText = Label("CardUpgradeText", ci);
 		info.btnUpgrade = Button("CardUnlockBonus", ci, info.UnlockCurrent);
 		// The hero card's button spends an upgrade on the hero and drives with it.
@@ -112,21 +114,23 @@ public static partial class Scenes
 		ui.noBossButton.SetActive(false);
 		ui.eraFill = Sprite("EraFill", hud);
 		ui.eraLabel = Label("EraLaps", hud);
-		ui.specialFill = Sprite("EventFill", hud);
-		ui.specialLabel = Label("EventLaps", hud);
 		ui.bossTutorial = Popup("BossTutorial", null);
 		Caption("BossTutorialText", ui.bossTutorial, "Bosses are fast: tap faster or use a boost!", "Боссы быстрые: тапайте быстрее или используйте бонус!");
 
 		era.hallow = EventButton("Halloween", "HallowCD", era.ApplyBonusLevel);
 		era.xmas = EventButton("Christmas", "XmasCD", era.ApplyXmasLevel);
 		ui.backFromHallow = Button("BackFromEvent", hud, era.DisableBonusLevel).gameObject;
+		// The event's lap bar shows with its back button, while the event runs.
+		ui.specialFill = Sprite("EventFill", ui.backFromHallow);
+		ui.specialLabel = Label("EventLaps", ui.backFromHallow);
 		ui.backFromHallow.SetActive(false);
 
 		GameObject settingsButton = Button("SettingsButton", hud).gameObject;
 		GameObject settings = Popup("SettingsPopup", settingsButton, true);
 		SetLanguage lang = settings.AddComponent<SetLanguage>();
-		lang.enFader = Button("English", settings, lang.En).gameObject;
-		lang.ruFader = Button("Russian", settings, lang.Ru).gameObject;
+		// Each language button's mark of the chosen language.
+		lang.enFader = Sprite("EnglishChosen", Button("English", settings, lang.En).gameObject).gameObject;
+		lang.ruFader = Sprite("RussianChosen", Button("Russian", settings, lang.Ru).gameObject, false).gameObject;
 		Button("SoundEffects", settings, settingsManager.SwitchEffects);
 		Add<OpenUrl>("RateUs", settings).andoidURL = "https://play.google.com/store";
 		foreach (int n in new[] { 1, -1 })

@@ -702,7 +702,7 @@ public class EraManager : MonoBehaviour
         }
         else
         {
-            eraStartLevel = 0;
+            eraStartLevel = totalLevels*(replays-1)/11;
             if (eraNum > 0)
                 eraStartLevel = requiredLevel[eraNum - 1]+totalLevels*(replays-1)/11;
         	if (lastEraStatus <= 0)

@@ -369,6 +369,8 @@ public class GameController : MonoBehaviour
 		guiTimer -= Time.unscaledDeltaTime;
 		if (guiTimer <= 0) {
 			guiTimer = 0.25f;
+			// The totals again too: a card bonus opened or a hero upgraded (CardInfo) changes them.
+			UpdateUpgrades();
 			UpdateGUI(true);
 		}
 	}
