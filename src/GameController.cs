@@ -128,7 +128,7 @@ public class GameController : MonoBehaviour
 		PlayerPrefs.SetString("ClockStamp", DateTime.UtcNow.Ticks.ToString());
 	}
 
-	void Earn(float val)
+	public void AddMoney(float val)
 	{
 		money += val;
 		StatisticsManager.Instance.AddStat(StatisticsManager.Type.totalGold, val);
@@ -136,22 +136,17 @@ public class GameController : MonoBehaviour
 		UpdateGUI(false);
 	}
 
-	public void AddMoney(float val)
-	{
-		Earn(val);
-	}
-
 	/// <summary>
 	/// What a coin pays: its value with the reward multipliers.
 	/// </summary>
 	public void AddTapMoney(float val)
 	{
-		Earn(val * moneySmallMultiplier * globalPassiveBoost);
+		AddMoney(val * moneySmallMultiplier * globalPassiveBoost);
 	}
 
 	public void AddOfflineMoney(int val)
 	{
-		Earn(val * moneySmallMultiplier * globalPassiveBoost);
+		AddMoney(val * moneySmallMultiplier * globalPassiveBoost);
 	}
 
 	public void SpendMoney(float val)
@@ -196,7 +191,7 @@ public class GameController : MonoBehaviour
 	void Tap()
 	{
 		bool isCrit = UnityEngine.Random.Range(0f, 100f) < CritChance();
-		Earn(isCrit ? totalMpt * 2 : totalMpt);
+		AddMoney(isCrit ? totalMpt * 2 : totalMpt);
 		floatingText.FloatingTap(isCrit);
 		StatisticsManager.Instance.AddStat(StatisticsManager.Type.totalTaps, 1);
 		finishSpeed = Mathf.Min(finishSpeed + tapSpeed, maxFinishSpeed);
@@ -360,7 +355,7 @@ public class GameController : MonoBehaviour
 		secondTimer += Time.deltaTime;
 		if (secondTimer >= 1f) {
 			secondTimer -= 1f;
-			if (totalMps > 0) Earn(totalMps * Mathf.Max(speed1, speed2));
+			if (totalMps > 0) AddMoney(totalMps * Mathf.Max(speed1, speed2));
 			StatisticsManager.Instance.AddStat(StatisticsManager.Type.totalTime, 1);
 			AchieveManager.Instance.AddLevel(AchieveManager.Type.TimeInGame, 1);
 			Save();

@@ -8,13 +8,6 @@ namespace GameToolkit.Localization
 {
 	public class LocaleChangedEventArgs : EventArgs
 	{
-		public SystemLanguage PreviousLanguage { get; private set; }
-		public SystemLanguage CurrentLanguage { get; private set; }
-		public LocaleChangedEventArgs(SystemLanguage previous, SystemLanguage current)
-		{
-			PreviousLanguage = previous;
-			CurrentLanguage = current;
-		}
 	}
 
 	/// <summary>The current language; starts at the first available language (English).</summary>
@@ -34,10 +27,9 @@ namespace GameToolkit.Localization
 			set
 			{
 				if (mCurrent == value) return;
-				SystemLanguage previous = mCurrent;
 				mCurrent = value;
 				EventHandler<LocaleChangedEventArgs> handler = LocaleChanged;
-				if (handler != null) handler(this, new LocaleChangedEventArgs(previous, value));
+				if (handler != null) handler(this, new LocaleChangedEventArgs());
 			}
 		}
 	}

@@ -14,7 +14,6 @@ public abstract class UITweener : MonoBehaviour
 	bool mStarted;
 
 	/// <summary>How far the tween is, 0 (from) to 1 (to).</summary>
-	public float tweenFactor { get { return mFactor; } }
 
 	public void PlayForward() { Play(true); }
 	public void PlayReverse() { Play(false); }

@@ -138,7 +138,6 @@ public static partial class Engine
         PlayerPrefs.Save();
     }
 
-    public static float UnscaledTime => (float)unscaledTime;
 
     static void Broadcast(string message, params object[] args)
     {
