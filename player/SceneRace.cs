@@ -215,7 +215,9 @@ public static partial class Scenes
 	{
 		GameObject go = Obj(name, parent);
 		go.tag = isPlayer ? "Player" : "Enemy";
-		go.AddComponent<Collider>().width = 100;
+		// The hero's is wide enough that a finish dropped where the cars stand (the teleport)
+		// meets it however far taps have pushed it (GameController's maxPush, 150).
+		go.AddComponent<Collider>().width = isPlayer ? 320 : 100;
 		CarJumping cj = go.AddComponent<CarJumping>();
 		cj.isPlayer = isPlayer;
 		cj.levitating = Obj(name + "Seat", go).transform;

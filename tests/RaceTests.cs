@@ -191,12 +191,16 @@ public class RaceTests
 	public void TeleportBringsTheFinishToTheCars()
 	{
 		using (Game g = new Game(prefs: At(3, "i\tcrystals\t10\n"))) {
-			g.Run("wait 1", "click TeleportBuy", "wait 0.02");
+			// Taps push the hero on; the finish dropped where the cars stand still meets it.
+			for (int i = 0; i < 15; i++) g.Run("press TapArea", "release TapArea", "wait 0.1");
+			g.Run("click TeleportBuy", "wait 0.02");
 			Assert.Equal(0, GameController.Instance.crystals);
 			Assert.Equal(4, EraManager.Instance.currentLevel);
 			Assert.Equal(1, StatisticsManager.Instance.GetStat(StatisticsManager.Type.totalRaces));
 			g.Run("click TeleportBuy", "wait 0.02");
 			Assert.Equal(4, EraManager.Instance.currentLevel);
+			Race(g);
+			Assert.Equal(5, EraManager.Instance.currentLevel);
 		}
 	}
 }
