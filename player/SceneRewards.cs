@@ -125,6 +125,9 @@ public static partial class Scenes
 			p.portrait = Sprite("RoulettePrize" + (i + 1) + "Icon", p.gameObject);
 			p.text = Label("RoulettePrize" + (i + 1) + "Amount", p.gameObject);
 			r.roulettePrizes.Add(p);
+			// Each opening of the wheel shows a money prize for the current multipliers, from its units.
+			int units = (int)prizes[i].num;
+			open.GetComponent<UIButton>().onClick.Add(new EventDelegate(() => p.RecalculateGold(units)));
 		}
 		popup.SetActive(false);
 	}

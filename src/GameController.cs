@@ -202,8 +202,8 @@ public class GameController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A card bonus slot as a factor: slot 1 tap money, 2 passive income, 3 crit chance, 4 race
-	/// speed, each point one percent.
+	/// A card bonus slot as a factor: slot 1 tap money, 2 passive income, 4 race speed, each point
+	/// one percent (slot 3's points add to the crit chance, itself a percentage).
 	/// </summary>
 	float CardBonus(int slot)
 	{
@@ -212,7 +212,7 @@ public class GameController : MonoBehaviour
 
 	float CritChance()
 	{
-		return (crit1 + crit2 + commonCrit) * CardBonus(3);
+		return crit1 + crit2 + commonCrit + (CardManager.Instance ? CardManager.Instance.bonuses[3] : 0);
 	}
 
 	public void ApplySpeed1(float val)
@@ -266,7 +266,8 @@ public class GameController : MonoBehaviour
 
 	/// <summary>
 	/// Recomputes the totals from the cards: the tap card gives the money per tap, car, pet and
-	/// common cards the passive income their text shows, the common crit cards their crit chance.
+	/// common cards the passive income their text shows (the garage only lengthens the offline
+	/// cap), the common crit cards their crit chance.
 	/// </summary>
 	public void UpdateUpgrades()
 	{
@@ -274,7 +275,7 @@ public class GameController : MonoBehaviour
 		commonCrit = 0;
 		foreach (List<Upgrade> list in new[] { carUpgrades, petUpgrades, commonUpgrades }) {
 			foreach (Upgrade u in list) {
-				if (u.level > 0) mps += (u.group == UpgradeManager.Group.common ? u.fakeCommonBoost : u.boostCoeff * u.findMps) * 50000f;
+				if (u.level > 0 && u.type != 19) mps += (u.group == UpgradeManager.Group.common ? u.fakeCommonBoost : u.boostCoeff * u.findMps) * 50000f;
 				if (u.type == 11 || u.type == 14 || u.type == 16 || u.type == 18 || u.type == 22) commonCrit += 2f * u.level / u.maxLevel;
 			}
 		}

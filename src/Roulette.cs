@@ -70,8 +70,6 @@ public class Roulette : MonoBehaviour {
         adsButton.gameObject.SetActive(canAds);
 		gc = GameController.Instance;
 		ui = UIController.Instance;
-		// Money prizes are set in units of 750 coins and shown with the current multipliers.
-		foreach (RoulettePrize p in roulettePrizes) p.RecalculateGold((int)p.num);
     }
 	
     public void AddCoin(int val)

@@ -339,7 +339,7 @@ public class CollectionTests
 			Assert.Equal("W6Hero", Model(gc.hero));
 			Assert.Equal(mpt * 1.01f, gc.totalMpt, 4);
 			Assert.Equal(mps * 1.02f, gc.totalMps, 1);
-			Assert.Equal(crit * 1.01f, StatisticsManager.Instance.statInfos[1].value, 4);
+			Assert.Equal(crit + 1, StatisticsManager.Instance.statInfos[1].value, 4);
 			Assert.Equal(1.01f, gc.playerBoost, 4);
 		}
 	}

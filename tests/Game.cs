@@ -13,12 +13,18 @@ using Xunit;
 public class Game : IDisposable
 {
 	public readonly string Prefs = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".prefs");
+	/// <summary>
+	/// What the game printed (the ads, the analytics) since it started.
+	/// </summary>
+	public readonly StringWriter Printed = new StringWriter();
+	static readonly TextWriter console = Console.Out;
 
 	/// <summary>
 	/// Starts the player; with skipIntro the comic and tutorial are marked as seen first.
 	/// </summary>
 	public Game(bool skipIntro = true, string prefs = null)
 	{
+		Console.SetOut(Printed);
 		if (prefs != null) File.WriteAllText(Prefs, prefs);
 		else if (skipIntro) File.WriteAllText(Prefs, "i\tComic\t1\ni\tTutorial\t1\n");
 		Player.Start(Prefs);
@@ -59,5 +65,6 @@ public class Game : IDisposable
 	public void Dispose()
 	{
 		File.Delete(Prefs);
+		Console.SetOut(console);
 	}
 }

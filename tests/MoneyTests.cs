@@ -77,6 +77,12 @@ public class MoneyTests
 		using (Game g = new Game(prefs: Away(1000))) {
 			g.Run("click OfflineX2");
 			Assert.Equal(7920f, GameController.Instance.money);
+			// The video's own break pays nothing; a later absence of 160 s does.
+			Assert.False(g.Shown("OfflinePopup"));
+			g.Run("pause");
+			PlayerPrefs.SetString("ClockStamp", DateTime.UtcNow.AddSeconds(-160).Ticks.ToString());
+			g.Run("resume", "wait 0.2");
+			Assert.Equal("600", g.Text("OfflineX1Amount"));
 		}
 		using (Game g = new Game(prefs: Away(1000))) {
 			GoogleMobileAds.Api.RewardBasedVideoAd.FailNext = true;
@@ -98,12 +104,12 @@ public class MoneyTests
 		using (Game g = new Game(prefs: Away(200).Replace("i\tTutorial\t1\n", ""))) {
 			Assert.False(g.Shown("OfflinePopup"));
 		}
-		// At most 1 h plus 1 min per level of the garage: 3660 s at level 1; the garage's 50 MPS
-		// make rewards 12.5 times larger.
+		// At most 1 h plus 1 min per level of the garage: 3660 s at level 1; the garage earns no
+		// income of its own.
 		using (Game g = new Game(prefs: Away(100000, "i\tLevel19\t1\n"))) {
-			Assert.Equal(12.5f, GameController.Instance.globalPassiveBoost, 3);
+			Assert.Equal(0, GameController.Instance.totalMps);
 			g.Run("click OfflineX1");
-			Assert.Equal(3660 / 30 * 60 * 2 * 12.5f, GameController.Instance.money, 0);
+			Assert.Equal(3660 / 30 * 60 * 2, GameController.Instance.money, 0);
 		}
 	}
 }

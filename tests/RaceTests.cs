@@ -167,13 +167,12 @@ public class RaceTests
 	{
 		using (Game g = new Game(prefs: At(20 * 11 - 1))) {
 			Assert.Equal(2, EraManager.Instance.eraNum);
-			GameController.Instance.recentAds = false;
 			Race(g);
 			Assert.Equal(3, EraManager.Instance.eraNum);
 			g.Run("wait 1");
-			Assert.False(GameController.Instance.recentAds);
+			Assert.DoesNotContain("Interstitial shown", g.Printed.ToString());
 			g.Run("wait 1.1");
-			Assert.True(GameController.Instance.recentAds);
+			Assert.Contains("Interstitial shown", g.Printed.ToString());
 		}
 		using (Game g = new Game(prefs: At(14299))) {
 			Race(g);

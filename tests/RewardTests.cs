@@ -82,8 +82,12 @@ public class RewardTests
 	[Fact]
 	public void RouletteSpinsFreeForVideoAndForCrystals()
 	{
-		using (Game g = new Game()) {
-			g.Run("click RouletteOpen", "click SpinFree", "wait 5");
+		using (Game g = new Game(prefs: Intro + "f\tmoney\t1000\n")) {
+			// The money prizes follow the multipliers of the moment the wheel opens.
+			g.Run("click RouletteOpen", "click RouletteClose", "click Tab1", "click Common11Buy", "click RouletteOpen");
+			Assert.Equal(UIController.Instance.MoneyParser(750 * 2 * Gc.globalPassiveBoost), g.Text("RoulettePrize1Amount"));
+			Assert.NotEqual(1f, Gc.globalPassiveBoost);
+			g.Run("click SpinFree", "wait 5");
 			Assert.True(g.Shown("RoulettePrizeAmount"));
 			Assert.StartsWith("3:59:5", g.Text("RouletteTime"));
 			Assert.False(g.Shown("SpinFree"));
@@ -159,11 +163,10 @@ public class RewardTests
 	public void FailedVideosPayNothingLaterAndAdPopupShowsAnInterstitial()
 	{
 		using (Game g = new Game()) {
-			Gc.recentAds = false;
 			g.Run("click ShopButton", "wait 0.3");
-			Assert.False(Gc.recentAds);
+			Assert.DoesNotContain("Interstitial shown", g.Printed.ToString());
 			g.Run("wait 0.3");
-			Assert.True(Gc.recentAds);
+			Assert.Contains("Interstitial shown", g.Printed.ToString());
 			string[][] offers = {
 				new[] { "click VideoCoins", "click RewardYes" }, new[] { "click Skin1Buy", "click SimpleLockYes" },
 				new[] { "click ShopAdsChest", "click AdsChestConfirmYes" }, new[] { "click ShopPopupClose", "click RouletteOpen", "click SpinVideo" } };

@@ -1,6 +1,7 @@
 // Stand-in for the Google Mobile Ads SDK for Unity (GoogleMobileAds.Api): rewarded video and interstitial
 // ads. No video is shown: a rewarded video counts as watched to the end, unless a test sets
-// RewardBasedVideoAd.FailNext. (AdPosition, Gender, NativeAdType of this namespace are in src/.)
+// RewardBasedVideoAd.FailNext. Showing either kind pauses and resumes the game, as on a phone.
+// (AdPosition, Gender, NativeAdType of this namespace are in src/.)
 using System;
 
 namespace GoogleMobileAds.Api
@@ -15,8 +16,6 @@ namespace GoogleMobileAds.Api
 
 	public class Reward : EventArgs
 	{
-		public string Type { get; set; }
-		public double Amount { get; set; }
 	}
 
 	public class RewardBasedVideoAd
@@ -30,6 +29,13 @@ namespace GoogleMobileAds.Api
 		public event EventHandler<Reward> OnAdRewarded;
 		public event EventHandler<EventArgs> OnAdClosed;
 
+		/// <summary>A full-screen ad takes the app to the background and back, as on a phone.</summary>
+		internal static void Away()
+		{
+			UnityEngine.Engine.Pause(true);
+			UnityEngine.Engine.Pause(false);
+		}
+
 		public void LoadAd(AdRequest request, string adUnitId) { }
 		public bool IsLoaded() { return true; }
 
@@ -38,7 +44,8 @@ namespace GoogleMobileAds.Api
 		{
 			bool fail = FailNext;
 			FailNext = false;
-			if (!fail && OnAdRewarded != null) OnAdRewarded(this, new Reward { Type = "coins", Amount = 1 });
+			Away();
+			if (!fail && OnAdRewarded != null) OnAdRewarded(this, new Reward());
 			if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
 		}
 	}
@@ -48,6 +55,10 @@ namespace GoogleMobileAds.Api
 		public InterstitialAd(string adUnitId) { }
 		public void LoadAd(AdRequest request) { }
 		public bool IsLoaded() { return true; }
-		public void Show() { Console.WriteLine("Interstitial shown"); }
+		public void Show()
+		{
+			Console.WriteLine("Interstitial shown");
+			RewardBasedVideoAd.Away();
+		}
 	}
 }
