@@ -132,7 +132,7 @@ public static partial class Scenes
 		lang.enFader = Sprite("EnglishChosen", Button("English", settings, lang.En).gameObject).gameObject;
 		lang.ruFader = Sprite("RussianChosen", Button("Russian", settings, lang.Ru).gameObject, false).gameObject;
 		Button("SoundEffects", settings, settingsManager.SwitchEffects);
-		Add<OpenUrl>("RateUs", settings).andoidURL = "https://play.google.com/store";
+		Button("RateUs", settings).gameObject.AddComponent<OpenUrl>().andoidURL = "https://play.google.com/store";
 		foreach (int n in new[] { 1, -1 })
 			Button(n > 0 ? "CheatEraUp" : "CheatEraDown", settings).gameObject.AddComponent<CheatButton>().num = n;
 		Button("CheatAllUp", settings, era.CheatNext);
@@ -147,8 +147,7 @@ public static partial class Scenes
 		TutorialClicker tc = ui.tutorialPanel.AddComponent<TutorialClicker>();
 		string[][] steps = {
 			new[] { "Tap the road to earn money and push your car!", "Тапайте по дороге, чтобы заработать и разогнать машину!" },
-			new[] { "Buy your first upgrade!", "Купите первое улучшение!" },
-			new[] { "Win races to reach new eras!", "Выигрывайте гонки, чтобы открыть новые эры!" } };
+			new[] { "Buy your first upgrade!", "Купите первое улучшение!" } };
 		tc.windows = Many(steps.Length, i => Caption("TutorialStep" + (i + 1), ui.tutorialPanel, steps[i][0], steps[i][1]).gameObject);
 		Button("TutorialNext", ui.tutorialPanel, tc.ClickMe);
 

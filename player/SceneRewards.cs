@@ -19,8 +19,8 @@ public static partial class Scenes
 
 		GameObject shopButton = Button("ShopButton", hud).gameObject;
 		Caption("ShopButtonLabel", shopButton, "Shop", "Магазин");
-		shop = Popup("ShopPopup", shopButton, true);
-		// The popup marked as an ad: its interstitial waits in real time, which the pause leaves running.
+		shop = Popup("ShopPopup", shopButton);
+		// The popup marked as an ad: it shows an interstitial.
 		shopButton.GetComponent<OpenPopup>().isAds = true;
 
 		FreeChest free = Add<FreeChest>("FreeChest", hud);
@@ -183,7 +183,8 @@ public static partial class Scenes
 			item.lockOnStart = true;
 			item.useGlobalLock = false;
 			item.localLockUI = Sprite("Skin" + (i + 1) + "Lock", item.gameObject, false).gameObject;
-			Button("Skin" + (i + 1) + "Buy", item.gameObject, item.ShowLockDialog);
+			// The lock overlay holds the button that opens the lock dialog: an open item sells nothing.
+			Button("Skin" + (i + 1) + "Buy", item.localLockUI, item.ShowLockDialog);
 			list.listItems.Add(new ListItem { lockItem = item });
 		}
 		rvc.lockItems = new List<ListOfList> { list };

@@ -148,6 +148,9 @@ public class CollectionTests
 			g.Run("click SettingsPopupClose");
 			Assert.False(g.Shown("SettingsPopup"));
 			Assert.Equal(1, Time.timeScale);
+			g.Run("click ShopButton");
+			Assert.Equal(1, Time.timeScale);
+			g.Run("click ShopPopupClose");
 			UIController.Instance.ActivateNew(2, true);
 			for (int i = 0; i < 2; i++) {
 				g.Run("click Tab2");

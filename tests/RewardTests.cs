@@ -38,6 +38,8 @@ public class RewardTests
 			Assert.False(g.Shown("FreeChestButton"));
 			Assert.Equal("ShopFreeChest does not respond", g.Run("click ShopButton", "click ShopFreeChest"));
 			Assert.StartsWith("5:59:5", g.Text("FreeChestTime"));
+			g.Run("wait 60");
+			Assert.StartsWith("5:58:5", g.Text("FreeChestTime"));
 		}
 	}
 
@@ -56,10 +58,9 @@ public class RewardTests
 			Assert.Equal("15K", g.Text("PrizeBothGold"));
 			Assert.Equal("5", g.Text("PrizeBothCrystals"));
 			float before = Gc.money;
-			g.Run("click GetPrize", "click ShopPopupClose", "wait 4");
+			g.Run("click GetPrize", "wait 4");
 			Paid(15000, before);
 			Assert.Equal(5, Gc.crystals);
-			g.Run("click ShopButton");
 			Assert.StartsWith("1:59:5", g.Text("AdsChestTime"));
 			Assert.Equal("ShopAdsChest does not respond", g.Run("click ShopAdsChest"));
 		}
@@ -151,6 +152,7 @@ public class RewardTests
 			g.Run("click Skin2Buy", "click ShopLockYes", "click Skin1Buy", "click SimpleLockYes");
 			Assert.Equal("1500", g.Text("ShopCurrency"));
 			Assert.False(g.Shown("Skin1Lock") || g.Shown("Skin2Lock"));
+			Assert.Equal("no active object named Skin2Buy", g.Run("click Skin2Buy"));
 			g.Restart();
 			g.Run("click ShopButton");
 			Assert.Equal("1500", g.Text("ShopCurrency"));
