@@ -31,7 +31,5 @@ namespace GameToolkit.Localization
 		/// <summary>The text in the current language.</summary>
 		public string Value { get { return GetLocaleValue(Localization.Instance.CurrentLanguage); } }
 		public override object ValueAsObject { get { return Value; } }
-
-		public override string ToString() { return Value; }
 	}
 }

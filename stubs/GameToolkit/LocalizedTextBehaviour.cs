@@ -22,14 +22,10 @@ namespace GameToolkit.Localization
 			UpdateLabel();
 		}
 
-		void Start() { UpdateLabel(); }
-
 		void OnDisable()
 		{
 			if (mSubscribed) { Localization.Instance.LocaleChanged -= OnLocaleChanged; mSubscribed = false; }
 		}
-
-		void OnDestroy() { OnDisable(); }
 
 		void OnLocaleChanged(object sender, LocaleChangedEventArgs e) { UpdateLabel(); }
 

@@ -13,8 +13,6 @@ public abstract class UITweener : MonoBehaviour
 	int mDirection = 1;     // +1 forward, -1 reverse
 	bool mStarted;
 
-	/// <summary>How far the tween is, 0 (from) to 1 (to).</summary>
-
 	public void PlayForward() { Play(true); }
 	public void PlayReverse() { Play(false); }
 
@@ -68,13 +66,12 @@ public class TweenPosition : UITweener
 	protected override void Sample(float f) { value = Lerp(from, to, f); }
 }
 
-/// <summary>Tweens a rotation given as Euler angles in degrees; `value` holds the current angles.</summary>
+/// <summary>A rotation given as Euler angles in degrees; there is no rotation here, so only its clock runs.</summary>
 public class TweenRotation : UITweener
 {
 	public Vector3 from;
 	public Vector3 to;
-	public Vector3 value;
-	protected override void Sample(float f) { value = Lerp(from, to, f); }
+	protected override void Sample(float f) { }
 }
 
 /// <summary>Tweens transform.localScale.</summary>

@@ -10,7 +10,6 @@ public class UI2DSpriteAnimation : MonoBehaviour
 	public int frameIndex;
 	float mNext;
 
-	public bool isPlaying { get { return enabled; } }
 	float Interval { get { return 1f / (framerate > 0 ? framerate : 1); } }
 
 	public void Play()

@@ -45,12 +45,6 @@ public class EventDelegate
 		}
 	}
 
-	public EventDelegate(MonoBehaviour target, string methodName)
-	{
-		this.target = target;
-		this.methodName = methodName;
-	}
-
 	/// <summary>Calls the method; a destroyed target is skipped. Returns whether something was called.</summary>
 	public bool Execute()
 	{
@@ -80,10 +74,5 @@ public class EventDelegate
 		if (list == null) return;
 		for (int i = 0; i < list.Count; i++)
 			if (list[i] != null) list[i].Execute();
-	}
-
-	public override string ToString()
-	{
-		return !ReferenceEquals(target, null) ? target.GetType().Name + "." + methodName : (mCallback != null ? mCallback.Method.Name : "(none)");
 	}
 }

@@ -16,10 +16,8 @@ public class Component : Object
         set { if (gameObject is null) base.name = value; else gameObject.name = value; }
     }
 
-    public string tag { get => gameObject.tag; set => gameObject.tag = value; }
     public bool CompareTag(string t) => gameObject.tag == t;
     public T GetComponent<T>() => gameObject.GetComponent<T>();
-    public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
 }
 
 public class Behaviour : Component
@@ -51,8 +49,6 @@ public class MonoBehaviour : Behaviour
 
     /// <summary>Runs routine at once up to its first yield; null (with an error logged) when the object is inactive.</summary>
     public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-    public void StopCoroutine(Coroutine routine) { if (routine is not null) Engine.Finish(routine); }
-    public void StopAllCoroutines() => Engine.StopAll(this);
 }
 
 /// <summary>Position and scale in a tree; no rotation. World position = parent's world position +
@@ -77,37 +73,21 @@ public class Transform : Component
     public Vector3 right => new Vector3(1f, 0f, 0f);
 
     /// <summary>Unlike Unity, setting the parent keeps the local position and scale.</summary>
-    public Transform parent { get => parentT; set => SetParent(value, false); }
-    public void SetParent(Transform p) => SetParent(p, false);
+    public Transform parent { get => parentT; set => SetParent(value); }
 
-    public void SetParent(Transform p, bool worldPositionStays)
+    public void SetParent(Transform p)
     {
         if (ReferenceEquals(p, parentT)) return;
-        Vector3 wp = position, ws = lossyScale;
         bool was = gameObject.activeInHierarchy;
         parentT?.children.Remove(this);
         parentT = p;
         p?.children.Add(this);
-        if (worldPositionStays)
-        {
-            localScale = p is null ? ws : Div(ws, p.lossyScale);
-            position = wp;
-        }
         if (p is not null && p.gameObject.isPrefab) Engine.MarkPrefab(gameObject);
         Engine.ActiveChanged(gameObject, was);
     }
 
     public int childCount => children.Count;
     public Transform GetChild(int index) => children[index];
-
-    /// <summary>A descendant by its name path, "A/B" for B under the child A.</summary>
-    public Transform Find(string path)
-    {
-        Transform t = this;
-        foreach (string part in path.Split('/'))
-            if ((t = t.children.Find(c => c.name == part)) is null) return null;
-        return t;
-    }
 
     static Vector3 Mul(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
     static Vector3 Div(Vector3 a, Vector3 b) => new Vector3(D(a.x, b.x), D(a.y, b.y), D(a.z, b.z));

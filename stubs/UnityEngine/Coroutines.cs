@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine (Unity engine): what a coroutine may yield (WaitForSeconds,
-// WaitForSecondsRealtime, Coroutine, AsyncOperation) besides null (next frame) and a nested IEnumerator.
+// WaitForSecondsRealtime, AsyncOperation) besides null (next frame) and a nested IEnumerator.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -21,7 +21,7 @@ public class WaitForSecondsRealtime
     public WaitForSecondsRealtime(float time) { waitTime = time; }
 }
 
-/// <summary>A running routine; yielding it waits until it ends.</summary>
+/// <summary>A running routine.</summary>
 public sealed class Coroutine : YieldInstruction
 {
     internal MonoBehaviour owner;

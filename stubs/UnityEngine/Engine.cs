@@ -66,7 +66,7 @@ public static partial class Engine
 
     /// <summary>One frame of dt unscaled seconds: the clocks advance; pending Starts; the fixed steps
     /// (FixedUpdate, then the trigger check) for the scaled time accumulated; Update; coroutines;
-    /// LateUpdate; scene loads advance; destruction at the end of the frame.</summary>
+    /// scene loads advance; destruction at the end of the frame.</summary>
     public static void Frame(float dt = 0.02f)
     {
         double step = Exact(dt);
@@ -93,7 +93,6 @@ public static partial class Engine
         RunStarts();
         CallAll(0);
         RunCoroutines();
-        CallAll(2);
         AdvanceScenes();
         EndOfFrame();
     }

@@ -39,11 +39,6 @@ public sealed class GameObject : Object
         Engine.ActiveChanged(this, was);
     }
 
-    public bool CompareTag(string t) => tag == t;
-
-    /// <summary>The first active scene object with this name; "A/B" asks for B under A, "/A" for a root.</summary>
-    public static GameObject Find(string name) => Engine.Find(name);
-
     public T GetComponent<T>()
     {
         foreach (Component c in components) if (c is T t) return t;
@@ -54,21 +49,6 @@ public sealed class GameObject : Object
     {
         foreach (Component c in components) if (type.IsInstanceOfType(c)) return c;
         return null;
-    }
-
-    /// <summary>This object's and its descendants' components, depth first.</summary>
-    public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-    {
-        var list = new List<T>();
-        if (includeInactive || activeInHierarchy || (isPrefab && activeFlag)) Collect(this, includeInactive, list);
-        return list.ToArray();
-    }
-
-    static void Collect<T>(GameObject go, bool includeInactive, List<T> list)
-    {
-        foreach (Component c in go.components) if (c is T t) list.Add(t);
-        foreach (Transform ch in go.transform.children)
-            if (includeInactive || ch.gameObject.activeFlag) Collect(ch.gameObject, includeInactive, list);
     }
 
     /// <summary>Adds the components named by [RequireComponent] first; Awake and OnEnable run at once

@@ -13,12 +13,12 @@ internal sealed class Messages
     static readonly Dictionary<Type, Messages> cache = new Dictionary<Type, Messages>();
     readonly Type type;
     readonly Dictionary<(string, int), MethodInfo[]> found = new Dictionary<(string, int), MethodInfo[]>();
-    internal readonly MethodInfo[] phase; // Update, FixedUpdate, LateUpdate
+    internal readonly MethodInfo[] phase; // Update, FixedUpdate
 
     Messages(Type t)
     {
         type = t;
-        phase = new[] { Find("Update", Engine.NoArgs), Find("FixedUpdate", Engine.NoArgs), Find("LateUpdate", Engine.NoArgs) };
+        phase = new[] { Find("Update", Engine.NoArgs), Find("FixedUpdate", Engine.NoArgs) };
     }
 
     internal static Messages For(Type t)
@@ -87,7 +87,7 @@ public static partial class Engine
 
     static void LogException(Exception ex) => Console.Error.WriteLine("[Exception] " + ex);
 
-    /// <summary>Update (0), FixedUpdate (1) or LateUpdate (2) on every enabled behaviour of an active object, Start first if due.</summary>
+    /// <summary>Update (0) or FixedUpdate (1) on every enabled behaviour of an active object, Start first if due.</summary>
     static void CallAll(int phase)
     {
         foreach (MonoBehaviour m in behaviours.ToArray())
@@ -165,20 +165,6 @@ public static partial class Engine
         go.isPrefab = true;
         foreach (Component c in go.components) if (c is MonoBehaviour m) StopAll(m);
         foreach (Transform t in go.transform.children) MarkPrefab(t.gameObject);
-    }
-
-    internal static GameObject Find(string path)
-    {
-        string[] parts = path.Trim('/').Split('/');
-        foreach (GameObject go in objects)
-        {
-            if (go.name != parts[parts.Length - 1] || !go.activeInHierarchy) continue;
-            Transform t = go.transform;
-            int i = parts.Length - 2;
-            while (i >= 0 && (t = t.parentT) is not null && t.name == parts[i]) i--;
-            if (i < 0 && (!path.StartsWith("/") || t.parentT is null)) return go;
-        }
-        return null;
     }
 
     // ---- destruction ----
@@ -299,7 +285,6 @@ public static partial class Engine
         WaitForSeconds _ => time >= co.until - Eps,
         WaitForSecondsRealtime _ => unscaledTime >= co.until - Eps,
         AsyncOperation op => op.isDone,
-        Coroutine other => other.done,
         _ => true,
     };
 

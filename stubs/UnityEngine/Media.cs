@@ -13,9 +13,7 @@ public class Camera : Behaviour
 
 public class Animator : Behaviour
 {
-    /// <summary>The stand-in's own: the last trigger set.</summary>
-    [System.NonSerialized] public string lastTrigger;
-    public void SetTrigger(string name) { lastTrigger = name; }
+    public void SetTrigger(string name) { }
 }
 
 /// <summary>Keeps its settings; after Play it is playing until Stop, or until the clip's length has

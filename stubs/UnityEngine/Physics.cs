@@ -18,13 +18,10 @@ public class Collision
     public Collider collider { get; internal set; }
 }
 
-/// <summary>Records the forces added; nothing moves.</summary>
+/// <summary>Takes forces; nothing moves.</summary>
 public class Rigidbody : Component
 {
-    /// <summary>The stand-in's own: the sum of the forces added.</summary>
-    [System.NonSerialized] public Vector3 addedForce;
-    public void AddForce(float x, float y, float z) => AddForce(new Vector3(x, y, z));
-    public void AddForce(Vector3 force) { addedForce += force; }
+    public void AddForce(float x, float y, float z) { }
 }
 
 public static class Physics

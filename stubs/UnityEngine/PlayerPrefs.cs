@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine (Unity engine): PlayerPrefs, the saved key/value store, and Resources,
 // the assets loaded by path. PlayerPrefs live in a text file named by Engine.Reset, one key a line:
-// "i|f|s <TAB> key <TAB> value", with \\, \t, \n and \r escaped; floats are written so they read back exactly.
+// "i|f|s <TAB> key <TAB> value", written as they are (no key or value the game saves holds a tab or a line
+// break); floats are written so they read back exactly.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -25,8 +26,8 @@ public static class PlayerPrefs
         {
             string[] p = line.Split('\t');
             if (p.Length != 3) continue;
-            string v = Unescape(p[2]);
-            values[Unescape(p[1])] = p[0] == "i" ? int.Parse(v, Inv) : p[0] == "f" ? float.Parse(v, Inv) : v;
+            string v = p[2];
+            values[p[1]] = p[0] == "i" ? int.Parse(v, Inv) : p[0] == "f" ? float.Parse(v, Inv) : v;
         }
     }
 
@@ -39,7 +40,7 @@ public static class PlayerPrefs
         {
             string v = kv.Value is float f ? f.ToString("R", Inv) : Convert.ToString(kv.Value, Inv);
             sb.Append(kv.Value is int ? 'i' : kv.Value is float ? 'f' : 's').Append('\t')
-              .Append(Escape(kv.Key)).Append('\t').Append(Escape(v)).Append('\n');
+              .Append(kv.Key).Append('\t').Append(v).Append('\n');
         }
         Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(file)));
         File.WriteAllText(file + ".tmp", sb.ToString());
@@ -55,24 +56,6 @@ public static class PlayerPrefs
     public static void SetString(string key, string value) { values[key] = value ?? ""; }
     public static bool HasKey(string key) => values.ContainsKey(key);
     public static void DeleteAll() { values.Clear(); }
-
-    static string Escape(string s) => s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");
-
-    static string Unescape(string s)
-    {
-        var sb = new StringBuilder(s.Length);
-        for (int i = 0; i < s.Length; i++)
-        {
-            char c = s[i];
-            if (c == '\\' && i + 1 < s.Length)
-            {
-                c = s[++i];
-                c = c == 't' ? '\t' : c == 'n' ? '\n' : c == 'r' ? '\r' : c;
-            }
-            sb.Append(c);
-        }
-        return sb.ToString();
-    }
 }
 
 public static class Resources
@@ -84,7 +67,6 @@ public static class Resources
 
     /// <summary>Null for a path nothing was registered under.</summary>
     public static Object Load(string path) => assets.TryGetValue(Norm(path), out Object a) && a ? a : null;
-    public static T Load<T>(string path) where T : Object => Load(path) as T;
 
     /// <summary>Every asset registered under the folder (and its subfolders), in registration order.</summary>
     public static Object[] LoadAll(string path) => LoadAll<Object>(path);

@@ -11,8 +11,6 @@ public struct Vector3
 
     public static Vector3 zero => new Vector3(0f, 0f, 0f);
     public static Vector3 one => new Vector3(1f, 1f, 1f);
-    public static Vector3 up => new Vector3(0f, 1f, 0f);
-    public static Vector3 right => new Vector3(1f, 0f, 0f);
 
     public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
     public void Set(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
@@ -28,10 +26,8 @@ public struct Vector3
 
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-    public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
     public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
     public static Vector3 operator *(float d, Vector3 a) => a * d;
-    public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
 
     /// <summary>Equal when closer than 1e-5, as Unity compares vectors.</summary>
     public static bool operator ==(Vector3 a, Vector3 b)
