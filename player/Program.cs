@@ -25,8 +25,10 @@ public static class Player
 		Engine.Reset(prefsPath, seed);
 		Covers.Clear();
 		GameToolkit.Localization.Localization.Instance.CurrentLanguage = SystemLanguage.English;
+		// A phone's screen and cores, so the game runs the same on every machine.
 		Screen.width = 720;
 		Screen.height = 1280;
+		SystemInfo.processorCount = 4;
 		// Touches land in the middle of the road.
 		Input.mousePosition = new Vector3(360, 900, 0);
 		Engine.RegisterScene(0, Scenes.Loading);

@@ -69,7 +69,6 @@ public static partial class Scenes
 			infos.Add(info);
 			names.Add(Text(en, ru));
 		}
-		G = UpgradeManager.Group.tap;
 		// Money per tap compounds as fast as the price (x1.07 a level), so 1000 levels stay within a float.
 		Info("Tap", "Tap power", "Сила тапа", G, 0, 1000, 10, 1.07f, 1, 1.07f, "Money per tap: ", "Денег за тап: ");
 		G = UpgradeManager.Group.boosters;
@@ -146,8 +145,6 @@ public static partial class Scenes
 		ct.floor.tag = "Floor";
 		ct.floor.transform.localPosition = new Vector3(0, -300, 0);
 		ct.floor.AddComponent<Collider>().width = 720;
-		ct.activeCoins = new List<CoinJump>();
-		ct.inactiveCoins = new List<CoinJump>();
 
 		goldRain = coins.AddComponent<GoldRain>();
 		goldRain.parent = coins;

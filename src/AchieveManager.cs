@@ -65,16 +65,4 @@ public class AchieveManager : MonoBehaviour
             }
         }
     }
-
-    public void AddLevel(Type type, int val)
-    {
-        LoadAll();
-        for (int i = 0; i < achieves.Length; i++)
-        {
-            if (achieves[i].type == type)
-            {
-                achieves[i].AddLevel(val);
-            }
-        }
-    }
 }

@@ -56,11 +56,6 @@ public class AdMob : MonoBehaviour
 
     public void ShowVideoBanner()
     {
-        // A second request while a video is running gets that video's result.
-        if (isWaiting)
-        {
-            return;
-        }
         if (!useRewardBasedVideo || !rewardBasedVideo.IsLoaded())
         {
             Report(false);

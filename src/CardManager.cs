@@ -111,10 +111,7 @@ public class CardManager : MonoBehaviour
         {
             card.AfterOpen();
         }
-        if (StatisticsManager.Instance)
-        {
-            StatisticsManager.Instance.AddStat(StatisticsManager.Type.totalCards, 1);
-        }
+        StatisticsManager.Instance.AddStat(StatisticsManager.Type.totalCards, 1);
     }
 
     /// <summary>

@@ -146,7 +146,7 @@ public class GameController : MonoBehaviour
 
 	public void AddOfflineMoney(int val)
 	{
-		AddMoney(val * moneySmallMultiplier * globalPassiveBoost);
+		AddTapMoney(val);
 	}
 
 	public void SpendMoney(float val)
@@ -169,26 +169,19 @@ public class GameController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// An automatic tap.
-	/// </summary>
-	public void TapMoney()
-	{
-		Tap();
-	}
-
-	/// <summary>
 	/// The player's own tap.
 	/// </summary>
 	public void TapMoneyPlayer()
 	{
 		SoundPlayer.Instance.PlaySound(SoundPlayer.Instance.sounds["Tap"]);
-		Tap();
+		TapMoney();
 	}
 
 	/// <summary>
-	/// A tap pays the money per tap, twice that when critical, and pushes the race on.
+	/// A tap (automatic, or the player's) pays the money per tap, twice that when critical, and
+	/// pushes the race on.
 	/// </summary>
-	void Tap()
+	public void TapMoney()
 	{
 		bool isCrit = UnityEngine.Random.Range(0f, 100f) < CritChance();
 		AddMoney(isCrit ? totalMpt * 2 : totalMpt);
@@ -286,7 +279,6 @@ public class GameController : MonoBehaviour
 		StatisticsManager.Instance.SetStat(StatisticsManager.Type.tapMult, totalMpt);
 		StatisticsManager.Instance.SetStat(StatisticsManager.Type.critChance, CritChance());
 		StatisticsManager.Instance.SetStat(StatisticsManager.Type.speedBonus, playerBoost);
-		// Labels only: a max purchase spends the costMax it had before BuyBoost, which a button check recomputes.
 		UpdateGUI(false);
 	}
 
@@ -365,7 +357,6 @@ public class GameController : MonoBehaviour
 		guiTimer -= Time.unscaledDeltaTime;
 		if (guiTimer <= 0) {
 			guiTimer = 0.25f;
-			// The totals again too: a card bonus opened or a hero upgraded (CardInfo) changes them.
 			UpdateUpgrades();
 			UpdateGUI(true);
 		}

@@ -9,7 +9,7 @@ public class RewardManager : MonoBehaviour
 
     /// <summary>
     /// money and crystals are paid as amounts, spin gives more roulette spins, the others start
-    /// one of the four small boosts.
+    /// one of the small boosts.
     /// </summary>
     public enum RewardType
     {
@@ -18,7 +18,6 @@ public class RewardManager : MonoBehaviour
         spin,
         crit,
         taps,
-        mult,
         speed
     }
 
@@ -50,9 +49,6 @@ public class RewardManager : MonoBehaviour
                 break;
             case RewardType.taps:
                 Abilities.Instance.tapTap.ActivateMe();
-                break;
-            case RewardType.mult:
-                Abilities.Instance.moneyMultiplierSmall.ActivateMe();
                 break;
             case RewardType.speed:
                 Abilities.Instance.smallSpeed.ActivateMe();

@@ -117,7 +117,6 @@ public class RewardedVideoController : MonoBehaviour
         // Set first, because InitLockItems below calls InitLockItem on each item, which reads
         // Instance.
         Instance = this;
-        if (clearPrefsOnStart) PlayerPrefs.DeleteAll();
 
         //add listeners
 

@@ -247,7 +247,6 @@ upgradeBoost = CalculateCommonBoost();
 }else if(group == UpgradeManager.Group.car || group == UpgradeManager.Group.boosters || group == UpgradeManager.Group.pets){
 upgradeBoost = boostCoeff*level;
 }else{
-// Compounded from the new level as Awake does, so x10 and max purchases count every level.
 upgradeBoost = basicBoost*Mathf.Pow(boostCoeff,level-1);
 }
 }

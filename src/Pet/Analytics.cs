@@ -21,8 +21,7 @@ namespace Pet
             {
                 return;
             }
-            Parameter[] parameters = analitycsEvent.parameters != null ? analitycsEvent.parameters.ToArray() : new Parameter[0];
-            FirebaseAnalytics.LogEvent(analitycsEvent.name, parameters);
+            FirebaseAnalytics.LogEvent(analitycsEvent.name, analitycsEvent.parameters.ToArray());
         }
     }
 }

@@ -15,7 +15,6 @@ namespace Pet
         public LocalizedAssetBase textAsset;
 
         private UILabel label;
-        private bool isSubscribed;
         private bool isSet;
         private float lastVal;
         private int lastMode;
@@ -24,11 +23,7 @@ namespace Pet
 
         void OnEnable()
         {
-            if (!isSubscribed)
-            {
-                Localization.Instance.LocaleChanged += OnLocaleChanged;
-                isSubscribed = true;
-            }
+            Localization.Instance.LocaleChanged += OnLocaleChanged;
             // The language may have changed while this object was hidden.
             if (isSet)
             {
@@ -38,11 +33,7 @@ namespace Pet
 
         void OnDisable()
         {
-            if (isSubscribed)
-            {
-                Localization.Instance.LocaleChanged -= OnLocaleChanged;
-                isSubscribed = false;
-            }
+            Localization.Instance.LocaleChanged -= OnLocaleChanged;
         }
 
         void OnLocaleChanged(object sender, LocaleChangedEventArgs e)

@@ -57,13 +57,13 @@ public static class Application
 
 public static class Screen
 {
-    public static int width { get; set; } = 720;
-    public static int height { get; set; } = 1280;
+    public static int width { get; set; }
+    public static int height { get; set; }
 }
 
 public static class SystemInfo
 {
-    public static int processorCount { get; set; } = Environment.ProcessorCount;
+    public static int processorCount { get; set; }
 }
 
 public static class Input
