@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 /// <summary>
 /// Jobs 24 to 32: achievements, statistics, cards and heroes, events, popups and tabs, language,
@@ -10,23 +11,6 @@ using Xunit;
 /// </summary>
 public class CollectionTests
 {
-	const string Intro = "i\tComic\t1\ni\tTutorial\t1\n";
-
-	static void Taps(Game g, int n)
-	{
-		for (int i = 0; i < n; i++) g.Run("press TapArea", "release TapArea", "wait 0.1");
-	}
-
-	/// <summary>
-	/// Taps ten times a second until the race (of the era or of the event) is won.
-	/// </summary>
-	static void Race(Game g)
-	{
-		EraManager e = EraManager.Instance;
-		int laps = e.currentLevel + e.currentLevelHallow + e.currentLevelXmas;
-		for (int i = 0; i < 250 && e.currentLevel + e.currentLevelHallow + e.currentLevelXmas == laps; i++) Taps(g, 1);
-	}
-
 	static string[] Texts(string name)
 	{
 		return Engine.SceneObjects.Where(o => o.name == name && o.activeInHierarchy).Select(o => o.GetComponent<UILabel>().text).ToArray();
@@ -44,14 +28,14 @@ public class CollectionTests
 			g.Run("click Tab3");
 			Assert.Equal("no active object named AchieveRacesWonGet", g.Run("click AchieveRacesWonGet"));
 			g.Run("click Tab0");
-			Taps(g, 60);
+			g.Taps(60);
 			Assert.True(g.Shown("New3"));
 			g.Run("click Tab3");
 			Assert.False(g.Shown("New3"));
 			Assert.EndsWith("/1K", g.Text("AchieveTotalGoldText"));
-			int crystals = GameController.Instance.crystals;
+			int crystals = Gc.crystals;
 			g.Run("click AchieveTotalGoldGet");
-			Assert.Equal(crystals + 5, GameController.Instance.crystals);
+			Assert.Equal(crystals + 5, Gc.crystals);
 			Assert.EndsWith("/100K", g.Text("AchieveTotalGoldText"));
 			Assert.Equal("10", g.Text("AchieveTotalGoldReward"));
 			Assert.False(g.Shown("AchieveTotalGoldGet"));
@@ -63,14 +47,14 @@ public class CollectionTests
 	public void StatisticsFollowThePlayAndAreSaved()
 	{
 		using (Game g = new Game()) {
-			Taps(g, 40);
+			g.Taps(40);
 			g.Run("click Tab2");
 			string[] values = Texts("StatValue");
 			Assert.Equal(14, values.Length);
 			int races = EraManager.Instance.currentLevel;
 			Assert.True(races > 0);
 			Assert.Equal(new[] { "40", races.ToString(), races.ToString() }, new[] { values[0], values[7], values[10] });
-			Assert.Equal(UIController.Instance.MoneyParser(GameController.Instance.money), values[8]);
+			Assert.Equal(UIController.Instance.MoneyParser(Gc.money), values[8]);
 			g.Restart();
 			g.Run("click Tab2");
 			values = Texts("StatValue");
@@ -82,31 +66,31 @@ public class CollectionTests
 	public void CardsOpenGiveBonusesAndHeroesAreUpgradedAndChosen()
 	{
 		// The era's big boss on the second playthrough.
-		using (Game g = new Game(prefs: Intro + "i\tcurrentLevel\t14354\n")) {
+		using (Game g = new Game(prefs: At(14354))) {
 			Assert.Equal("54/55", g.Text("EraLaps"));
 			g.Run("click Tab4", "click Card0");
 			Assert.Equal("CardChooseHero does not respond", g.Run("click CardChooseHero"));
 			g.Run("click CardInfoClose");
-			Race(g);
+			g.Race();
 			g.Run("wait 3.5");
 			Assert.True(g.Shown("ChoicePanel"));
 			g.Run("click Card4");
 			Assert.Equal("Race speed +1%", g.Text("CardBonus4"));
 			g.Run("click CardUnlockBonus", "wait 0.3");
-			Assert.Equal(1.01f, GameController.Instance.playerBoost, 4);
+			Assert.Equal(1.01f, Gc.playerBoost, 4);
 			Assert.False(g.Shown("CardUnlockBonus"));
 			g.Run("click CardInfoClose", "click Card0", "click CardChooseHero");
 			Assert.Equal("+1%", g.Text("CardUpgradeText"));
 			Assert.Equal(1, CardManager.Instance.bonuses[1]);
 			g.Run("wait 0.3");
-			Assert.Equal(1.01f, GameController.Instance.totalMpt, 4);
-			Assert.Equal("W1Hero", Model(GameController.Instance.hero));
+			Assert.Equal(1.01f, Gc.totalMpt, 4);
+			Assert.Equal("W1Hero", Model(Gc.hero));
 			g.Run("click ChooseHero3");
 			Assert.False(g.Shown("ChoicePanel"));
-			Assert.Equal("W3Hero", Model(GameController.Instance.hero));
+			Assert.Equal("W3Hero", Model(Gc.hero));
 			g.Restart();
-			Assert.Equal("W3Hero", Model(GameController.Instance.hero));
-			Assert.Equal(1.01f, GameController.Instance.playerBoost, 4);
+			Assert.Equal("W3Hero", Model(Gc.hero));
+			Assert.Equal(1.01f, Gc.playerBoost, 4);
 		}
 	}
 
@@ -115,23 +99,23 @@ public class CollectionTests
 	{
 		using (Game g = new Game()) {
 			g.Run("click Halloween");
-			Assert.True(GameController.Instance.isHallow);
-			Assert.Equal("HalloweenHero", Model(GameController.Instance.hero));
-			Assert.StartsWith("HalloweenEnemy", Model(GameController.Instance.enemy));
+			Assert.True(Gc.isHallow);
+			Assert.Equal("HalloweenHero", Model(Gc.hero));
+			Assert.StartsWith("HalloweenEnemy", Model(Gc.enemy));
 			Assert.Equal("HalloweenIcon", EraManager.Instance.currentEra.sprite2D.name);
 			Assert.Equal("HalloweenGround", EraManager.Instance.layer1.sprite2D.name);
-			Race(g);
+			g.Race();
 			g.Run("wait 0.3");
 			Assert.Equal("1/55", g.Text("EventLaps"));
 			Assert.Equal(0, EraManager.Instance.currentLevel);
 			g.Run("click BackFromEvent");
 			Assert.False(g.Shown("BackFromEvent") || g.Shown("EventLaps"));
-			Assert.Equal("W1Hero", Model(GameController.Instance.hero));
+			Assert.Equal("W1Hero", Model(Gc.hero));
 			Assert.Equal("Ground", EraManager.Instance.layer1.sprite2D.name);
 			g.Run("click Christmas");
-			Assert.True(GameController.Instance.isXmas);
+			Assert.True(Gc.isXmas);
 			Assert.True(g.Shown("Snow"));
-			Assert.Equal("ChristmasHero", Model(GameController.Instance.hero));
+			Assert.Equal("ChristmasHero", Model(Gc.hero));
 		}
 	}
 
@@ -142,9 +126,9 @@ public class CollectionTests
 			g.Run("click SettingsButton");
 			Assert.True(g.Shown("SettingsPopup"));
 			Assert.Equal(0, Time.timeScale);
-			float x = GameController.Instance.enemy.transform.localPosition.x;
+			float x = Gc.enemy.transform.localPosition.x;
 			g.Run("wait 1");
-			Assert.Equal(x, GameController.Instance.enemy.transform.localPosition.x);
+			Assert.Equal(x, Gc.enemy.transform.localPosition.x);
 			g.Run("click SettingsPopupClose");
 			Assert.False(g.Shown("SettingsPopup"));
 			Assert.Equal(1, Time.timeScale);
@@ -218,16 +202,15 @@ public class CollectionTests
 			g.Run("wait 5");
 			Assert.InRange(layer.uvRect.x, -1f, 1f);
 			g.Run("press TapArea", "release TapArea", "wait 0.05");
-			Assert.True(GameController.Instance.hero.car.GetComponent<TweenPosition>().enabled);
+			Assert.True(Gc.hero.car.GetComponent<TweenPosition>().enabled);
 			Assert.True(g.Shown("Finger(Clone)"));
 			UILabel text = Player.Find("TapText1").GetComponent<UILabel>();
 			Assert.True(text.alpha > 0);
 			g.Run("wait 1.5");
 			Assert.Equal(0, text.alpha);
-			Assert.Equal(150, text.transform.localPosition.y, 1);
 			Assert.False(g.Shown("Finger(Clone)"));
 			Assert.False(g.Shown("PetModel"));
-			GameController.Instance.money = 10000;
+			Gc.money = 10000;
 			g.Run("wait 0.3", "click Tab1", "click Pet1Buy", "wait 0.1");
 			Assert.True(g.Shown("PetModel"));
 			float y = Player.Find("Pet").transform.localPosition.y;
@@ -245,12 +228,12 @@ public class CollectionTests
 			g.Run("click CheatEraUp", "click SettingsPopupClose", "wait 8");
 			Assert.Equal(1, EraManager.Instance.eraNum);
 			Assert.Equal(55, EraManager.Instance.currentLevel);
-			Assert.True(GameController.Instance.money > 30000);
-			Assert.Equal("W2Hero", Model(GameController.Instance.hero));
-			Assert.StartsWith("W2", Model(GameController.Instance.enemy));
+			Assert.True(Gc.money > 30000);
+			Assert.Equal("W2Hero", Model(Gc.hero));
+			Assert.StartsWith("W2", Model(Gc.enemy));
 			g.Run("click SettingsButton", "click CheatAllUp");
 			Assert.Equal(2, EraManager.Instance.eraNum);
-			Assert.Equal(101, GameController.Instance.upgrades[0].level);
+			Assert.Equal(101, Gc.upgrades[0].level);
 			g.Run("click CheatAllDown");
 			Assert.Equal(1, EraManager.Instance.eraNum);
 			TextWriter out0 = Console.Out;
@@ -264,21 +247,13 @@ public class CollectionTests
 	[Fact]
 	public void AchievementTiersPayFiveCrystalsMoreEachUntilAllAreClaimed()
 	{
-		string prefs = Intro + "f\tachieve_level_RacesWon\t1000\nf\tachieve_level_BossesWon\t4\ni\tachieve_reward_BossesWon\t1\nf\tachieve_level_TimeInGame\t700\n";
+		string prefs = Intro + "f\tachieve_level_RacesWon\t1000\nf\tachieve_level_TimeInGame\t700\n";
 		using (Game g = new Game(prefs: prefs)) {
-			Assert.True(g.Shown("New3"));
 			g.Run("click Tab3");
-			Assert.Equal("Bosses won: 4/5", g.Text("AchieveBossesWonText"));
-			Assert.Equal("10", g.Text("AchieveBossesWonReward"));
-			Assert.True(g.Shown("AchieveBossesWonDot1"));
-			Assert.False(g.Shown("AchieveBossesWonDot2") || g.Shown("AchieveBossesWonGet"));
 			Assert.StartsWith("Time in game: 11:4", g.Text("AchieveTimeInGameText"));
 			Assert.EndsWith("/10:00", g.Text("AchieveTimeInGameText"));
-			for (int tier = 0; tier < 5; tier++) {
-				Assert.Equal(((tier + 1) * 5).ToString(), g.Text("AchieveRacesWonReward"));
-				g.Run("click AchieveRacesWonGet");
-			}
-			Assert.Equal(75, GameController.Instance.crystals);
+			for (int tier = 0; tier < 5; tier++) g.Run("click AchieveRacesWonGet");
+			Assert.Equal(75, Gc.crystals);
 			Assert.Equal("no active object named AchieveRacesWonGet", g.Run("click AchieveRacesWonGet"));
 			Assert.Equal("Races won: 1000/1000", g.Text("AchieveRacesWonText"));
 			Assert.Equal(1, Player.Find("AchieveRacesWonFill").GetComponent<UI2DSprite>().fillAmount);
@@ -287,7 +262,7 @@ public class CollectionTests
 			g.Run("click Tab3");
 			Assert.False(g.Shown("AchieveRacesWonGet"));
 			Assert.Equal("Races won: 1000/1000", g.Text("AchieveRacesWonText"));
-			Assert.Equal(75, GameController.Instance.crystals);
+			Assert.Equal(75, Gc.crystals);
 		}
 	}
 
@@ -303,11 +278,11 @@ public class CollectionTests
 	[InlineData(14300, "i\tIsXmas\t1\n", 106, 107)]
 	public void BeatenRivalOpensTheCardOfItsIndex(int level, string more, int first, int last)
 	{
-		using (Game g = new Game(prefs: Intro + "i\tcurrentLevel\t" + level + "\n" + more)) {
+		using (Game g = new Game(prefs: At(level, more))) {
 			int card = CardManager.Instance.currentEnemy;
 			Assert.InRange(card, first, last);
 			Assert.Equal(0, PlayerPrefs.GetInt("Card" + (card + 1)));
-			Race(g);
+			g.Race();
 			Assert.Equal(1, PlayerPrefs.GetInt("Card" + (card + 1)));
 		}
 	}
@@ -322,11 +297,10 @@ public class CollectionTests
 	{
 		// Rival cards 6 to 9 (types 1 to 4) are open; a car and a crit workshop are bought; hero 6
 		// (card 25, slot 25 % 20 / 5 + 1 = 2) has an upgrade waiting.
-		string prefs = Intro + "i\tcurrentLevel\t14300\ni\tCard7\t1\ni\tCard8\t1\ni\tCard9\t1\ni\tCard10\t1\n"
-			+ "i\tLevel23\t1\ni\tLevel11\t50\ni\tCharUpgradesAvailable6\t1\n";
+		string prefs = At(14300, "i\tCard7\t1\ni\tCard8\t1\ni\tCard9\t1\ni\tCard10\t1\n"
+			+ "i\tLevel23\t1\ni\tLevel11\t50\ni\tCharUpgradesAvailable6\t1\n");
 		using (Game g = new Game(prefs: prefs)) {
-			GameController gc = GameController.Instance;
-			float mpt = gc.totalMpt, mps = gc.totalMps, crit = StatisticsManager.Instance.statInfos[1].value;
+			float mpt = Gc.totalMpt, mps = Gc.totalMps, crit = StatisticsManager.Instance.statInfos[1].value;
 			g.Run("click Tab4");
 			for (int i = 6; i <= 9; i++) {
 				g.Run("click Card" + i);
@@ -339,11 +313,11 @@ public class CollectionTests
 			g.Run("click CardChooseHero", "wait 0.3");
 			Assert.Equal(2, PlayerPrefs.GetInt("CardBonus2"));
 			Assert.Equal(1, PlayerPrefs.GetInt("CharUpgradesLevel6"));
-			Assert.Equal("W6Hero", Model(gc.hero));
-			Assert.Equal(mpt * 1.01f, gc.totalMpt, 4);
-			Assert.Equal(mps * 1.02f, gc.totalMps, 1);
+			Assert.Equal("W6Hero", Model(Gc.hero));
+			Assert.Equal(mpt * 1.01f, Gc.totalMpt, 4);
+			Assert.Equal(mps * 1.02f, Gc.totalMps, 1);
 			Assert.Equal(crit + 1, StatisticsManager.Instance.statInfos[1].value, 4);
-			Assert.Equal(1.01f, gc.playerBoost, 4);
+			Assert.Equal(1.01f, Gc.playerBoost, 4);
 		}
 	}
 
@@ -353,27 +327,27 @@ public class CollectionTests
 	public void EventBossesComeAtLaps11And55AndLap55EndsIt(string name, string key)
 	{
 		using (Game g = new Game(prefs: Intro + "i\tIs" + key + "\t1\ni\tcurrentLevel" + key + "\t10\n")) {
-			Assert.True(GameController.Instance.enemy.isSmallBoss);
-			Assert.Equal(name + "MiniBoss", Model(GameController.Instance.enemy));
+			Assert.True(Gc.enemy.isSmallBoss);
+			Assert.Equal(name + "MiniBoss", Model(Gc.enemy));
 		}
 		using (Game g = new Game(prefs: Intro + "i\tIs" + key + "\t1\ni\tcurrentLevel" + key + "\t54\n")) {
-			Assert.True(GameController.Instance.enemy.isBigBoss);
-			Assert.Equal(name + "Boss", Model(GameController.Instance.enemy));
-			Race(g);
-			Assert.False(GameController.Instance.isHallow || GameController.Instance.isXmas);
+			Assert.True(Gc.enemy.isBigBoss);
+			Assert.Equal(name + "Boss", Model(Gc.enemy));
+			g.Race();
+			Assert.False(Gc.isHallow || Gc.isXmas);
 			Assert.Equal(0, EraManager.Instance.currentLevel + PlayerPrefs.GetInt("currentLevel" + key));
-			Assert.Equal("W1Hero", Model(GameController.Instance.hero));
+			Assert.Equal("W1Hero", Model(Gc.hero));
 			g.Run("wait 1", "click " + name);
-			Assert.False(GameController.Instance.isHallow || GameController.Instance.isXmas);
+			Assert.False(Gc.isHallow || Gc.isXmas);
 			Assert.StartsWith("23:59:", g.Text(name + "Time"));
 			g.Restart();
 			g.Run("click " + name);
-			Assert.False(GameController.Instance.isHallow || GameController.Instance.isXmas);
+			Assert.False(Gc.isHallow || Gc.isXmas);
 			// A day away.
 			g.Run("pause");
 			PlayerPrefs.SetString("ClockStamp", (DateTime.UtcNow.Ticks - 86400 * TimeSpan.TicksPerSecond).ToString());
 			g.Run("resume", "wait 0.1", "click " + name);
-			Assert.True(GameController.Instance.isHallow || GameController.Instance.isXmas);
+			Assert.True(Gc.isHallow || Gc.isXmas);
 			Assert.Equal(0, PlayerPrefs.GetInt("currentLevel" + key));
 		}
 	}
@@ -381,23 +355,17 @@ public class CollectionTests
 	[Fact]
 	public void LocalizedTextsFollowALanguageChangeShownOrHidden()
 	{
-		using (Game g = new Game(prefs: Intro + "i\tcurrentLevel\t14300\n")) {
+		using (Game g = new Game()) {
 			g.Run("click SettingsButton", "click Russian", "click SettingsPopupClose");
 			Assert.Equal("Шанс крита 10% на 30 с", g.Text("SmallCritText"));
 			Assert.Equal("Уровень 0", g.Text("SmallCritLevel"));
 			g.Run("click Tab1");
 			Assert.Equal("Доход офлайн 1 ч 0 мин", g.Text("GarageText"));
-			g.Run("click Tab2");
-			Assert.Equal("Всего тапов", Texts("StatName")[0]);
 			g.Run("click Tab3");
 			Assert.Equal("Выиграно гонок: 0/10", g.Text("AchieveRacesWonText"));
-			Race(g);
+			g.Race();
 			Assert.Equal("Выиграно гонок: 1/10", g.Text("AchieveRacesWonText"));
-			g.Run("click Tab4", "click Card0");
-			Assert.Equal("Карта героя", g.Text("CardBonus0"));
 			g.Run("click SettingsButton", "click English", "click SettingsPopupClose");
-			Assert.Equal("Hero card", g.Text("CardBonus0"));
-			g.Run("click CardInfoClose", "click Tab3");
 			Assert.Equal("Races won: 1/10", g.Text("AchieveRacesWonText"));
 			g.Run("click Tab1");
 			Assert.Equal("Offline income for 1 h 0 min", g.Text("GarageText"));

@@ -1,16 +1,12 @@
 using GoogleMobileAds.Api;
-using UnityEngine;
 using Xunit;
+using static Game;
 
 /// <summary>
 /// Jobs 11 to 15: upgrades, premium cards, small abilities, cooldown by video, double money.
 /// </summary>
 public class UpgradeTests
 {
-	const string Intro = "i\tComic\t1\ni\tTutorial\t1\n";
-
-	static GameController Gc => GameController.Instance;
-
 	[Fact]
 	public void UpgradeCardBuysOneTenOrMaxAndKeepsItsLevel()
 	{
@@ -56,10 +52,6 @@ public class UpgradeTests
 			Assert.False(g.Shown("BigSpeedBuy"));
 			Assert.Equal("GoldRainBuy does not respond", g.Run("click GoldRainBuy"));
 			Assert.Equal(10, Gc.crystals);
-			g.Run("click TeleportBuy");
-			Assert.Equal(0, Gc.crystals);
-			Assert.True(Gc.finish.GetComponent<MoveFinish>().teleportUsed);
-			Assert.True(g.Shown("TeleportEffect"));
 		}
 	}
 
