@@ -77,7 +77,7 @@ public class Abilities : MonoBehaviour {
 
     public void AdsNo()
     {
-        confirmation.SetActive(false);
+        Destroy(newConf);
         SoundPlayer.Instance.PlaySound(SoundPlayer.Instance.sounds["Click"]);
     }//окно подтверждения
 

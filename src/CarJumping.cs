@@ -153,9 +153,8 @@ public class CarJumping : MonoBehaviour
 		{
 			foreach (TweenPosition t in wheels.wheels) 
 			{
-				// Makes each wheel tween end 3 units relative to its start, with the change
-				// applied to the existing end value.
-				t.to.y -= t.from.y - 3;
+				// Each wheel tween ends 3 units below its start.
+				t.to.y = t.from.y - 3;
 			}
 		}
 

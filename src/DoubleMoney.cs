@@ -62,7 +62,7 @@ public class DoubleMoney : MonoBehaviour
 
     public void AdsNo()
     {
-        confirmation.SetActive(false);
+        Destroy(newConf);
         SoundPlayer.Instance.PlaySound(SoundPlayer.Instance.sounds["Click"]);
     }
 

@@ -52,7 +52,7 @@ public class FiveCrystals : MonoBehaviour
 
     public void AdsNo()
     {
-        confirmation.SetActive(false);
+        Destroy(newConf);
         SoundPlayer.Instance.PlaySound(SoundPlayer.Instance.sounds["Click"]);
     }
 

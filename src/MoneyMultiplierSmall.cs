@@ -110,15 +110,13 @@ public class MoneyMultiplierSmall : MonoBehaviour
                 for(int i = 0; i < myCDs.Length; i++)
                 {
                     if(!myCDs[i].gameObject.activeInHierarchy) myCDs[i].gameObject.SetActive(true);
-                    // textTimer is reset inside the loop, so only the first label gets this pass's
-                    // new text.
                     if(textTimer <= 0)
                     {
                         if(myCDs[i].gameObject.activeInHierarchy && abitityTime >= 0)
                             myCDs[i].text = abitityTime.ToString("0");
-                        textTimer = 1;
                     }
                 }
+                if(textTimer <= 0) textTimer = 1;
             }
 
             if(cooldown <= 0)

@@ -19,7 +19,7 @@ public class PetFlying : MonoBehaviour {
 		// rises.
 		myPet.SetActive(PlayerPrefs.GetInt("Level" + myUpgrade.type, 0) > 0);
 		petFloating.x = transform.localPosition.x;
-		petFloating.z = transform.localPosition.y;
+		petFloating.z = transform.localPosition.z;
 	}
 	
 	// Update is called once per frame

@@ -104,7 +104,9 @@ public class ProfessorReward : MonoBehaviour {
 		if (Pet.Analytics.Instance) {
             Pet.Analytics.Instance.AddLog(new Pet.AnalitycsEvent("ProfessorCarVideoAds"));
         }
-		// Subscribes before showing the video so no result is missed.
+		// Subscribes before showing the video so no result is missed, once however often it is pressed.
+		AdMob.OnRewardedVideoShown -= AfterAds;
+		AdMob.OnRewardedVideoNotShown -= AbortedAds;
 		AdMob.OnRewardedVideoShown += AfterAds;
 		AdMob.OnRewardedVideoNotShown += AbortedAds;
 		RewardedVideoController.Instance.ShowVideoBanner();

@@ -39,7 +39,7 @@ public class Roulette : MonoBehaviour {
 		}
 		cd = freeCD - (gc.globalTime - pastTime);
 		if (cd <= 0) {
-			coins = 1;
+			coins = Mathf.Max(coins, 1);
 			canAds = true;
 			if (freeRotateIn.gameObject.activeSelf)
 				freeRotateIn.gameObject.SetActive (false);

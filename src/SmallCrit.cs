@@ -134,10 +134,12 @@ public class SmallCrit : MonoBehaviour
                         {
                             myCDs[i].text = abitityTime.ToString("0");
                         }
-
-                        textTimer = 1;
                     }
 
+                }
+                if (textTimer <= 0)
+                {
+                    textTimer = 1;
                 }
             }
 

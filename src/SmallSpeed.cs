@@ -131,10 +131,12 @@ public class SmallSpeed : MonoBehaviour
                         {
                             myCDs[i].text = abitityTime.ToString("0");
                         }
-
-                        textTimer = 1;
                     }
 
+                }
+                if (textTimer <= 0)
+                {
+                    textTimer = 1;
                 }
             }
 

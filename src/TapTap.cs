@@ -122,11 +122,11 @@ public class TapTap : MonoBehaviour
 	private void OnClick1(float xx = 1f)
 	{
         isFinger = false;
+		myCoin = null;
 		AfterClick();
         isFinger = true;
-		// myCoin is the coin from the last spawn, which may be an older one if AfterClick rejected
-		// this position.
-		myCoin.GetComponent<CoinJump>().x = xx;
+		// No coin when AfterClick rejected this position.
+		if (myCoin) myCoin.GetComponent<CoinJump>().x = xx;
 	}
 
 	private void OnPress(bool isPressed)
@@ -266,10 +266,12 @@ public class TapTap : MonoBehaviour
 						{
 							myCDs[i].text = abitityTime.ToString("0");
 						}
-
-						textTimer = 1;
 					}
 
+				}
+				if (textTimer <= 0)
+				{
+					textTimer = 1;
 				}
 			}
 

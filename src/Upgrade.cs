@@ -125,7 +125,7 @@ return costMultHigh;
 float FindCommonBoost1(int i){
 if (i < 251){
 return boostCoeff;
-}else if(i < 1000){
+}else if(i < 1001){
 return UpgradeManager.Instance.costMult[(i-1)/50];
 }else{
 return costMultHigh;
@@ -244,8 +244,10 @@ upgradeBoost = basicBoost;
 }else{
 if(group == UpgradeManager.Group.common){
 upgradeBoost = CalculateCommonBoost();
-}else if(group == UpgradeManager.Group.car || group == UpgradeManager.Group.boosters || group == UpgradeManager.Group.pets){
+}else if(group == UpgradeManager.Group.car || group == UpgradeManager.Group.pets){
 upgradeBoost = boostCoeff*level;
+}else if(group == UpgradeManager.Group.boosters){
+upgradeBoost = basicBoost + boostCoeff*(level-1);
 }else{
 upgradeBoost = basicBoost*Mathf.Pow(boostCoeff,level-1);
 }
@@ -260,6 +262,7 @@ public void ResetUpgrade(){
 level = 0;
 Save();
 cost = basicCost;
+cost10 = CountCost10();
 upgradeBoost = 0f;
 if(OnUpgrade != null){
 OnUpgrade();
@@ -491,6 +494,8 @@ if(group == UpgradeManager.Group.premium){
 if(CheckCrystals()){
 GameController.Instance.SpendCrystals((int)cost);
 BuyBoost(1);
+cost = CountCost();
+CostText();
 animation.ResetToBeginning();
 animation.Play();
 }

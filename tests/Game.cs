@@ -14,10 +14,10 @@ public class Game : IDisposable
 {
 	public readonly string Prefs = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".prefs");
 	/// <summary>
-	/// What the game printed (the ads, the analytics) since it started.
+	/// What the game printed (the ads, the analytics, the exceptions) since it started.
 	/// </summary>
 	public readonly StringWriter Printed = new StringWriter();
-	static readonly TextWriter console = Console.Out;
+	static readonly TextWriter console = Console.Out, errors = Console.Error;
 
 	/// <summary>
 	/// Prefs that mark the comic and the tutorial as seen.
@@ -40,6 +40,7 @@ public class Game : IDisposable
 	public Game(bool skipIntro = true, string prefs = null)
 	{
 		Console.SetOut(Printed);
+		Console.SetError(Printed);
 		if (prefs != null) File.WriteAllText(Prefs, prefs);
 		else if (skipIntro) File.WriteAllText(Prefs, Intro);
 		Player.Start(Prefs);
@@ -100,5 +101,6 @@ public class Game : IDisposable
 	{
 		File.Delete(Prefs);
 		Console.SetOut(console);
+		Console.SetError(errors);
 	}
 }

@@ -102,6 +102,18 @@ public class RewardTests
 	}
 
 	[Fact]
+	public void AWonSpinStaysBesideTheReadyFreeSpin()
+	{
+		using (Game g = new Game(prefs: Intro + "i\tcrystals\t3\n")) {
+			foreach (RoulettePrize p in Wheel.roulettePrizes) p.chance = p.type == RewardManager.RewardType.spin ? 100 : 0;
+			g.Run("click RouletteOpen", "click SpinCrystals", "wait 5", "click RoulettePrizeClose");
+			foreach (RoulettePrize p in Wheel.roulettePrizes) p.chance = 0;
+			g.Run("click SpinFree", "wait 5");
+			Assert.True(g.Shown("SpinFree"));
+		}
+	}
+
+	[Fact]
 	public void SevenDaysClaimThenWait()
 	{
 		using (Game g = new Game()) {

@@ -1,4 +1,5 @@
 using GoogleMobileAds.Api;
+using UnityEngine;
 using Xunit;
 using static Game;
 
@@ -177,6 +178,11 @@ public class UpgradeTests
 			Assert.Equal(1.16f, Gc.playerBoost, 3);
 			Assert.Equal(3.1f, Gc.moneySmallMultiplier, 3);
 			Assert.True(Taps(200) > 200);
+			// Held below the coins' floor: the auto taps spawn no coin, and nothing fails.
+			Input.mousePosition = new Vector3(360, 0, 0);
+			g.Run("press TapArea", "wait 10", "release TapArea");
+			Assert.DoesNotContain("[Exception]", g.Printed.ToString());
+			Input.mousePosition = new Vector3(360, 900, 0);
 			// One own tap and an auto tap every 1/7 s.
 			Assert.InRange(Hold(g), 13, 16);
 			g.Run("wait 30");
