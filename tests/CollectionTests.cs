@@ -6,7 +6,7 @@ using Xunit;
 using static Game;
 
 /// <summary>
-/// Jobs 24 to 32: achievements, statistics, cards and heroes, events, popups and tabs, language,
+/// Achievements, statistics, cards and heroes, events, popups and tabs, language,
 /// sounds, scenery, cheats and links; then the rules they rest on.
 /// </summary>
 public class CollectionTests

@@ -4,7 +4,7 @@ using Xunit;
 using static Game;
 
 /// <summary>
-/// Jobs 4 to 6: taps, passive income, offline earnings.
+/// Taps, passive income, offline earnings.
 /// </summary>
 public class MoneyTests
 {

@@ -4,7 +4,7 @@ using Xunit;
 using static Game;
 
 /// <summary>
-/// Jobs 7 to 10: races, bosses, eras, the teleport.
+/// Races, bosses, eras, the teleport.
 /// </summary>
 public class RaceTests
 {

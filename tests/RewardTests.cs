@@ -6,7 +6,7 @@ using Xunit;
 using static Game;
 
 /// <summary>
-/// Jobs 16 to 23: the chests, five crystals, the roulette, the seven days, the professor, the
+/// The chests, five crystals, the roulette, the seven days, the professor, the
 /// shop's lock items and the ads; then the rules they rest on.
 /// </summary>
 public class RewardTests

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 1 to 3: the loading screen, the comic, the tutorial.
+/// The loading screen, the comic, the tutorial.
 /// </summary>
 public class StartTests
 {

@@ -4,7 +4,7 @@ using Xunit;
 using static Game;
 
 /// <summary>
-/// Jobs 11 to 15: upgrades, premium cards, small abilities, cooldown by video, double money.
+/// Upgrades, premium cards, small abilities, cooldown by video, double money.
 /// </summary>
 public class UpgradeTests
 {
@@ -116,7 +116,7 @@ public class UpgradeTests
 		}
 	}
 
-	// The rules the jobs rest on.
+	// The rules these rest on.
 
 	/// <summary>
 	/// The first car (100, x1.12 a level, 100 levels) as the card prices it in max mode.
