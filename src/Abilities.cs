@@ -9,7 +9,7 @@ public class Abilities : MonoBehaviour {
     /// <summary>
     /// The chosen ability, 0 to 3; AfterAds and Update both read it.
     /// </summary>
-    private int num;
+    private int chosenAbility;
 
     [Header("Basic")]
     public SmallCrit smallCrit;
@@ -45,11 +45,11 @@ public class Abilities : MonoBehaviour {
     }
 
     /// <summary>
-    /// Uses num as it is when the video ends, not as it was when the video was requested.
+    /// Uses chosenAbility as it is when the video ends, not as it was when the video was requested.
     /// </summary>
     void AfterAds()
     {
-        switch (num)
+        switch (chosenAbility)
         {
             case 0://Small Crit 
                 PlayerPrefs.SetFloat("SmallCritCD", 0);
@@ -98,17 +98,17 @@ public class Abilities : MonoBehaviour {
     {
         // 0 forces a timer refresh on the next Update.
         textTimer = 0;
-        num = ability;
+        chosenAbility = ability;
 
-        // A confirmation is created only for abilities with a level above 0, but num is set either
-        // way.
-        if (GameController.Instance.boosterUpgrades[num].level > 0)
+        // A confirmation is created only for abilities with a level above 0, but chosenAbility is set
+        // either way.
+        if (GameController.Instance.boosterUpgrades[chosenAbility].level > 0)
         {
 
             //sound  ///create confirmation 
             newConf = Instantiate(confirmation, uiController.menuPanel);
             timer = newConf.GetComponent<ConfirmationAblis>().timer;
-            newConf.GetComponent<ConfirmationAblis>().icon.sprite2D = icons[num];
+            newConf.GetComponent<ConfirmationAblis>().icon.sprite2D = icons[chosenAbility];
 
             SoundPlayer.Instance.PlaySound(SoundPlayer.Instance.sounds["Click"]);
         }
@@ -118,9 +118,9 @@ public class Abilities : MonoBehaviour {
     {
         textTimer -= Time.deltaTime;
         if (timer && timer.gameObject.activeInHierarchy)
-            if (num > -1 && newConf && textTimer <= 0)
+            if (chosenAbility > -1 && newConf && textTimer <= 0)
             {
-                switch (num)
+                switch (chosenAbility)
                 {
                     case 0://Small Crit 
                         timer.text = uiController.MinSec(smallCrit.cooldown);

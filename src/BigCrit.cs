@@ -13,7 +13,7 @@ public class BigCrit : MonoBehaviour
 
     public Upgrade myUpgrade;
 
-    private float abitityTime = 5 * 60;
+    private float abilityTime = 5 * 60;
     private float maxLength;
 
     private GameController gameController;
@@ -27,12 +27,12 @@ public class BigCrit : MonoBehaviour
 
         maxLength = 15 * 60;
         isActive = false;
-        this.abitityTime = 0;
+        this.abilityTime = 0;
         // The saved remaining time overrides any default, so a boost left running resumes on the
         // next launch.
-        abitityTime = PlayerPrefs.GetFloat("BigCrit", 0);
+        abilityTime = PlayerPrefs.GetFloat("BigCrit", 0);
 
-        if(abitityTime > 0)
+        if(abilityTime > 0)
         {
             isActive = true;
             if(myUpgrade.btnBuy.gameObject.activeSelf) myUpgrade.btnBuy.gameObject.SetActive(false);
@@ -40,20 +40,20 @@ public class BigCrit : MonoBehaviour
     }
 
     private void Save() {
-        PlayerPrefs.SetFloat("BigCrit", abitityTime);
+        PlayerPrefs.SetFloat("BigCrit", abilityTime);
     }
 
     public void ActivateMe()
     {
         isActive = true;
         if(myUpgrade.btnBuy.gameObject.activeSelf) myUpgrade.btnBuy.gameObject.SetActive(false);
-        abitityTime = maxLength;
+        abilityTime = maxLength;
         AchieveManager.Instance.AddLevel(AchieveManager.Type.PowerUps, 1);
     }
 
     private void Update()
     {
-        abitityTime -= Time.deltaTime;
+        abilityTime -= Time.deltaTime;
         fadeTimer -= Time.deltaTime;
         updateTimer -= Time.deltaTime;
 
@@ -65,11 +65,11 @@ public class BigCrit : MonoBehaviour
             if(fadeTimer <= 0)
             {
                 // Redrawn every ten seconds: with 450 seconds left the fill is 450 / 900 = 0.5.
-                myFades[0].fillAmount = abitityTime / maxLength;
+                myFades[0].fillAmount = abilityTime / maxLength;
                 fadeTimer = 10;
             }
 
-            if(abitityTime <= 0)
+            if(abilityTime <= 0)
             {
                 isActive = false;
                 if(!myUpgrade.btnBuy.gameObject.activeSelf) myUpgrade.btnBuy.gameObject.SetActive(true);

@@ -14,7 +14,7 @@ public class BigSpeed : MonoBehaviour
 
     public GameObject myEffect;
 
-    private float abitityTime = 5 * 60;
+    private float abilityTime = 5 * 60;
     private float maxLength;
 
     private GameController gameController;
@@ -28,11 +28,11 @@ public class BigSpeed : MonoBehaviour
 
         maxLength = 15 * 60;
         isActive = false;
-        this.abitityTime = 0;
+        this.abilityTime = 0;
         // Resumes a boost saved with time left; otherwise the effect starts hidden.
-        abitityTime = PlayerPrefs.GetFloat("BigSpeed", 0);
+        abilityTime = PlayerPrefs.GetFloat("BigSpeed", 0);
 
-        if(abitityTime > 0)
+        if(abilityTime > 0)
         {
             myEffect.SetActive(true);
             isActive = true;
@@ -42,7 +42,7 @@ public class BigSpeed : MonoBehaviour
     }
 
     private void Save() {
-        PlayerPrefs.SetFloat("BigSpeed", abitityTime);
+        PlayerPrefs.SetFloat("BigSpeed", abilityTime);
     }
 
     public void ActivateMe()
@@ -51,13 +51,13 @@ public class BigSpeed : MonoBehaviour
         isActive = true;
 
         if(myUpgrade.btnBuy.gameObject.activeSelf) myUpgrade.btnBuy.gameObject.SetActive(false);
-        abitityTime = maxLength;
+        abilityTime = maxLength;
         AchieveManager.Instance.AddLevel(AchieveManager.Type.PowerUps, 1);
     }
 
     private void Update()
     {
-        abitityTime -= Time.deltaTime;
+        abilityTime -= Time.deltaTime;
         fadeTimer -= Time.deltaTime;
         updateTimer -= Time.deltaTime;
 
@@ -68,11 +68,11 @@ public class BigSpeed : MonoBehaviour
             {
                 // Refreshed every ten seconds, so the fill can lag up to ten seconds behind the
                 // timer.
-                myFades[0].fillAmount = abitityTime / maxLength;
+                myFades[0].fillAmount = abilityTime / maxLength;
                 fadeTimer = 10;
             }
 
-            if(abitityTime <= 0)
+            if(abilityTime <= 0)
             {
                 // Expiry hides the effect and shows the buy button again before speed returns to
                 // 1.

@@ -19,7 +19,7 @@ public class DoubleMoney : MonoBehaviour
 
     private float updateTimer;
 
-    private float abitityTime = 15 * 60;
+    private float abilityTime = 15 * 60;
 
     public GameObject confirmation;
     GameObject newConf;
@@ -28,10 +28,10 @@ public class DoubleMoney : MonoBehaviour
     {
         gameController = GameController.Instance;
         isActive = false;
-        this.abitityTime = 0;
-        abitityTime = PlayerPrefs.GetFloat("X2Money", 0);
+        this.abilityTime = 0;
+        abilityTime = PlayerPrefs.GetFloat("X2Money", 0);
 
-        if(abitityTime > 0) isActive = true;
+        if(abilityTime > 0) isActive = true;
     }
 
     /// <summary>
@@ -51,7 +51,7 @@ public class DoubleMoney : MonoBehaviour
         fillTimer = 0.1f;
         // Timers set just above zero make the next frame save and redraw at once instead of
         // waiting up to ten seconds.
-        this.abitityTime = 15 * 60;
+        this.abilityTime = 15 * 60;
 
         passive.SetActive(true);
         activate.SetActive(false);
@@ -83,19 +83,19 @@ public class DoubleMoney : MonoBehaviour
 
     public void ActivateMe()
     {
-        newConf = (GameObject)Instantiate(confirmation, UIController.Instance.menuPanel);
+        newConf = Instantiate(confirmation, UIController.Instance.menuPanel);
 
         SoundPlayer.Instance.PlaySound(SoundPlayer.Instance.sounds["Click"]);
     }
 
     private void Save() {
-        PlayerPrefs.SetFloat("X2Money", abitityTime);
+        PlayerPrefs.SetFloat("X2Money", abilityTime);
     }
 
     // Update is called once per frame
     void Update()
     {
-        abitityTime -= Time.deltaTime;
+        abilityTime -= Time.deltaTime;
         fillTimer -= Time.deltaTime;
         updateTimer -= Time.deltaTime;
 
@@ -106,11 +106,11 @@ public class DoubleMoney : MonoBehaviour
             {
                 // Same fifteen-minute total as the duration set in AfterAds; 450 seconds left
                 // gives 0.5.
-                fill.fillAmount = abitityTime / (15 * 60);
+                fill.fillAmount = abilityTime / (15 * 60);
                 fillTimer = 10;
             }
 
-            if(abitityTime <= 0)
+            if(abilityTime <= 0)
             {
                 isActive = false;
                 if(passive.activeInHierarchy) passive.SetActive(false);

@@ -14,13 +14,13 @@ public class FiftyTaps : MonoBehaviour
 
     public Upgrade myUpgrade;
 
-    private float abitityTime = 5 * 60;
+    private float abilityTime = 5 * 60;
     private float maxLength;
 
     private float cooldown;
     private GameController gameController;
 
-    private int tps_;
+    private int tapsPerSecond;
     private WaitForSeconds tapDelay;
 
     private float fadeTimer;
@@ -32,29 +32,29 @@ public class FiftyTaps : MonoBehaviour
 
         maxLength = 10 * 60;
         isActive = false;
-        this.abitityTime = 0;
-        abitityTime = PlayerPrefs.GetFloat("LongTaps", 0);
+        this.abilityTime = 0;
+        abilityTime = PlayerPrefs.GetFloat("LongTaps", 0);
 
-        if(abitityTime > 0)
+        if(abilityTime > 0)
         {
             isActive = true;
             if(myUpgrade.btnBuy.gameObject.activeSelf) myUpgrade.btnBuy.gameObject.SetActive(false);
         }
 
         cooldown = 0;
-        tps_ = 15;
+        tapsPerSecond = 15;
         // At 15 taps per second each delay lasts 1/15 ≈ 0.067 seconds.
-        tapDelay = new WaitForSeconds(1/(float)tps_);
+        tapDelay = new WaitForSeconds(1/(float)tapsPerSecond);
     }
 
     private void Save() {
-        PlayerPrefs.SetFloat("LongTaps", abitityTime);
+        PlayerPrefs.SetFloat("LongTaps", abilityTime);
     }
 
     private IEnumerator ManyTaps()
     {
         // 30 × 15 = 450 taps, about thirty seconds of automatic tapping.
-        for(int i = 0; i < 30*tps_; i++)
+        for(int i = 0; i < 30*tapsPerSecond; i++)
         {
             yield return tapDelay;
             gameController.TapMoney();
@@ -72,13 +72,13 @@ public class FiftyTaps : MonoBehaviour
         isActive = true;
         if(myUpgrade.btnBuy.gameObject.activeSelf) myUpgrade.btnBuy.gameObject.SetActive(false);
         // Activation always restarts the full ten minutes, even if time was left.
-        abitityTime = maxLength;
+        abilityTime = maxLength;
         AchieveManager.Instance.AddLevel(AchieveManager.Type.PowerUps, 1);
     }
 
     private void Update()
     {
-        abitityTime -= Time.deltaTime;
+        abilityTime -= Time.deltaTime;
         fadeTimer -= Time.deltaTime;
         updateTimer -= Time.deltaTime;
 
@@ -87,11 +87,11 @@ public class FiftyTaps : MonoBehaviour
             Save();
             if(fadeTimer <= 0)
             {
-                myFades[0].fillAmount = abitityTime / maxLength;
+                myFades[0].fillAmount = abilityTime / maxLength;
                 fadeTimer = 10;
             }
 
-            if(abitityTime <= 0)
+            if(abilityTime <= 0)
             {
                 isActive = false;
                 if(!myUpgrade.btnBuy.gameObject.activeSelf) myUpgrade.btnBuy.gameObject.SetActive(true);

@@ -70,7 +70,7 @@ public class FiveCrystals : MonoBehaviour
 
     void OnClick()
     {
-        newConf = (GameObject)Instantiate(confirmation, uiController.menuPanel);
+        newConf = Instantiate(confirmation, uiController.menuPanel);
         SoundPlayer.Instance.PlaySound(SoundPlayer.Instance.sounds["Click"]);
     }
 

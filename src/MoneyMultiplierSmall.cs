@@ -15,7 +15,7 @@ public class MoneyMultiplierSmall : MonoBehaviour
     public GoldRain myPremium;
 
     private float abilityCD = 30*60;
-    private float abitityTime = 30;
+    private float abilityTime = 30;
 
     GameController gameController;
 
@@ -39,7 +39,7 @@ public class MoneyMultiplierSmall : MonoBehaviour
     {
         gameController = GameController.Instance;
 
-        abitityTime = PlayerPrefs.GetFloat(abLeft, 0);
+        abilityTime = PlayerPrefs.GetFloat(abLeft, 0);
         pastTime = PlayerPrefs.GetFloat(abCD, abilityCD);
     }
 
@@ -47,7 +47,7 @@ public class MoneyMultiplierSmall : MonoBehaviour
     {
         fadeTimer = 0;
         SoundPlayer.Instance.PlaySound(SoundPlayer.Instance.sounds["Bonus"]);
-        abitityTime = 30;
+        abilityTime = 30;
         Save();
 
         PlayerPrefs.SetFloat(abCD, GameController.Instance.globalTime);
@@ -58,7 +58,7 @@ public class MoneyMultiplierSmall : MonoBehaviour
     }
 
     void Save() {
-        PlayerPrefs.SetFloat(abLeft, abitityTime);
+        PlayerPrefs.SetFloat(abLeft, abilityTime);
     }
 
     void Update()
@@ -70,7 +70,7 @@ public class MoneyMultiplierSmall : MonoBehaviour
 
         // After expiry saving continues five more seconds, so the stored value settles at or below
         // zero.
-        if(saveTimer <= 0 && abitityTime >= -5)
+        if(saveTimer <= 0 && abilityTime >= -5)
         {
             Save();
             saveTimer = 3;
@@ -95,8 +95,8 @@ public class MoneyMultiplierSmall : MonoBehaviour
         // While the gold rain runs this boost is frozen and the base value of 2 applies.
         if(!myPremium.isActive)
         {
-            abitityTime -= Time.deltaTime;
-            if(abitityTime <= 0)
+            abilityTime -= Time.deltaTime;
+            if(abilityTime <= 0)
             {
                 isActive = false;
                 for(int i = 0; i < myCDs.Length; i++)
@@ -112,8 +112,8 @@ public class MoneyMultiplierSmall : MonoBehaviour
                     if(!myCDs[i].gameObject.activeInHierarchy) myCDs[i].gameObject.SetActive(true);
                     if(textTimer <= 0)
                     {
-                        if(myCDs[i].gameObject.activeInHierarchy && abitityTime >= 0)
-                            myCDs[i].text = abitityTime.ToString("0");
+                        if(myCDs[i].gameObject.activeInHierarchy && abilityTime >= 0)
+                            myCDs[i].text = abilityTime.ToString("0");
                     }
                 }
                 if(textTimer <= 0) textTimer = 1;
@@ -133,7 +133,7 @@ public class MoneyMultiplierSmall : MonoBehaviour
 
         // Shown only once the upgrade is owned, while the boost runs or its cooldown is over, and
         // not during gold rain.
-        canShow = myUpgrade.level > 0 && (abitityTime >= 0 || cooldown <= 0) && !myPremium.isActive;
+        canShow = myUpgrade.level > 0 && (abilityTime >= 0 || cooldown <= 0) && !myPremium.isActive;
         if(canShow)
         {
             if(!myBtns[0].gameObject.activeInHierarchy) myBtns[0].gameObject.SetActive(true);

@@ -21,7 +21,7 @@ public class SmallCrit : MonoBehaviour
     private float fadeTimer = 0;
     private float textTimer = 0;
     private float abilityCD = 1800;
-    private float abitityTime = 30;
+    private float abilityTime = 30;
     public float cooldown = 1800;
 
     private bool canShow = false;
@@ -40,8 +40,8 @@ public class SmallCrit : MonoBehaviour
         gameController = GameController.Instance;
 
         // Defaults to 0 remaining, so a first launch starts with the power-up off.
-        abitityTime = PlayerPrefs.GetFloat(abLeft, 0);
-        pastTime = PlayerPrefs.GetFloat(abCD, (float)abilityCD);
+        abilityTime = PlayerPrefs.GetFloat(abLeft, 0);
+        pastTime = PlayerPrefs.GetFloat(abCD, abilityCD);
     }
 
     public void ActivateMe()
@@ -50,20 +50,20 @@ public class SmallCrit : MonoBehaviour
         fadeTimer = 0;
         SoundPlayer.Instance.PlaySound(SoundPlayer.Instance.sounds["Bonus"]);
 
-        abitityTime = 30;
+        abilityTime = 30;
         Save();
 
         // The activation time is stored as the start of the cooldown; pastTime ends up as the
         // current clock.
-        PlayerPrefs.SetFloat(abCD, (float)globalTime);
-        pastTime = PlayerPrefs.GetFloat(abCD, (float)abilityCD);
+        PlayerPrefs.SetFloat(abCD, globalTime);
+        pastTime = PlayerPrefs.GetFloat(abCD, abilityCD);
         pastTime = globalTime;
         AchieveManager.Instance.AddLevel(AchieveManager.Type.PowerUps, 1);
     }
 
     void Save()
     {
-        PlayerPrefs.SetFloat(abLeft, abitityTime);
+        PlayerPrefs.SetFloat(abLeft, abilityTime);
     }
 
     void Update()
@@ -75,7 +75,7 @@ public class SmallCrit : MonoBehaviour
         saveTimer -= Time.deltaTime;
         // Saves the remaining time every 3 seconds, and stops once it has dropped below -5, so an
         // expired timer is not rewritten every few seconds.
-        if (saveTimer <= 0 && abitityTime >= -5)
+        if (saveTimer <= 0 && abilityTime >= -5)
         {
             Save();
             saveTimer = 3;
@@ -98,7 +98,7 @@ public class SmallCrit : MonoBehaviour
         {
             for (int i = 0; i < myFades.Length; i++)
             {
-                myFades[i].fillAmount = (float)cooldown / (float)abilityCD;
+                myFades[i].fillAmount = cooldown / abilityCD;
             }
             fadeTimer = 1;
         }
@@ -107,8 +107,8 @@ public class SmallCrit : MonoBehaviour
         // contributes 0.
         if (!myPremium.isActive)
         {
-            abitityTime -= Time.deltaTime;
-            if (abitityTime <= 0)
+            abilityTime -= Time.deltaTime;
+            if (abilityTime <= 0)
             {
                 isActive = false;
                 for (int i = 0; i < myCDs.Length; i++)
@@ -130,9 +130,9 @@ public class SmallCrit : MonoBehaviour
                     }
                     if (textTimer <= 0)
                     {
-                        if (myCDs[i].gameObject.activeInHierarchy && abitityTime >= 0)
+                        if (myCDs[i].gameObject.activeInHierarchy && abilityTime >= 0)
                         {
-                            myCDs[i].text = abitityTime.ToString("0");
+                            myCDs[i].text = abilityTime.ToString("0");
                         }
                     }
 
@@ -182,7 +182,7 @@ public class SmallCrit : MonoBehaviour
 
         // The button shows only after the upgrade is bought, while the effect runs or the cooldown
         // is over, and never while the premium version is active.
-        canShow = myUpgrade.level > 0 && ((abitityTime >= 0) || cooldown <= 0) && !myPremium.isActive;
+        canShow = myUpgrade.level > 0 && ((abilityTime >= 0) || cooldown <= 0) && !myPremium.isActive;
 
         if (canShow)
         {

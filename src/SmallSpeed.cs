@@ -21,7 +21,7 @@ public class SmallSpeed : MonoBehaviour
     private float textTimer = 0;
     private float fadeTimer = 0;
     private float abilityCD = 1800;
-    private float abitityTime = 30;
+    private float abilityTime = 30;
     public float cooldown = 1800;
 
     private bool canShow = false;
@@ -41,8 +41,8 @@ public class SmallSpeed : MonoBehaviour
         gameController = GameController.Instance;
 
         // Defaults to 0 remaining, so a first launch starts with the power-up off.
-        abitityTime = PlayerPrefs.GetFloat(abLeft, 0);
-        pastTime = PlayerPrefs.GetFloat(abCD, (float)abilityCD);
+        abilityTime = PlayerPrefs.GetFloat(abLeft, 0);
+        pastTime = PlayerPrefs.GetFloat(abCD, abilityCD);
     }
 
     public void ActivateMe()
@@ -50,19 +50,19 @@ public class SmallSpeed : MonoBehaviour
         ///bonus abilities
         fadeTimer = 0;
         SoundPlayer.Instance.PlaySound(SoundPlayer.Instance.sounds["Bonus"]);
-        abitityTime = 30;
+        abilityTime = 30;
         Save();
 
         // Marks the cooldown start at activation; pastTime ends up as the current clock.
-        PlayerPrefs.SetFloat(abCD, (float)globalTime);
-        pastTime = PlayerPrefs.GetFloat(abCD, (float)abilityCD);
+        PlayerPrefs.SetFloat(abCD, globalTime);
+        pastTime = PlayerPrefs.GetFloat(abCD, abilityCD);
         pastTime = globalTime;
         AchieveManager.Instance.AddLevel(AchieveManager.Type.PowerUps, 1);
     }
 
     void Save()
     {
-        PlayerPrefs.SetFloat(abLeft, abitityTime);
+        PlayerPrefs.SetFloat(abLeft, abilityTime);
     }
 
     void Update()
@@ -74,7 +74,7 @@ public class SmallSpeed : MonoBehaviour
         saveTimer -= Time.deltaTime;
         // Saves every 3 seconds until the remaining time falls below -5, so an expired timer is
         // not rewritten every few seconds.
-        if (saveTimer <= 0 && abitityTime >= -5)
+        if (saveTimer <= 0 && abilityTime >= -5)
         {
             Save();
             saveTimer = 3;
@@ -96,7 +96,7 @@ public class SmallSpeed : MonoBehaviour
         {
             for (int i = 0; i < myFades.Length; i++)
             {
-                myFades[i].fillAmount = (float)cooldown / (float)abilityCD;
+                myFades[i].fillAmount = cooldown / abilityCD;
             }
             fadeTimer = 1;
         }
@@ -104,8 +104,8 @@ public class SmallSpeed : MonoBehaviour
         // While the premium speed runs, this timer is frozen and the multiplier stays at 1.
         if (!myPremium.isActive)
         {
-            abitityTime -= Time.deltaTime;
-            if (abitityTime <= 0)
+            abilityTime -= Time.deltaTime;
+            if (abilityTime <= 0)
             {
                 isActive = false;
                 for (int i = 0; i < myCDs.Length; i++)
@@ -127,9 +127,9 @@ public class SmallSpeed : MonoBehaviour
                     }
                     if (textTimer <= 0)
                     {
-                        if (myCDs[i].gameObject.activeInHierarchy && abitityTime >= 0)
+                        if (myCDs[i].gameObject.activeInHierarchy && abilityTime >= 0)
                         {
-                            myCDs[i].text = abitityTime.ToString("0");
+                            myCDs[i].text = abilityTime.ToString("0");
                         }
                     }
 
@@ -179,7 +179,7 @@ public class SmallSpeed : MonoBehaviour
 
         // The button shows only if the upgrade is bought, the effect is running or ready, and the
         // premium version is not active.
-        canShow = myUpgrade.level > 0 && ((abitityTime >= 0) || cooldown <= 0) && !myPremium.isActive;
+        canShow = myUpgrade.level > 0 && ((abilityTime >= 0) || cooldown <= 0) && !myPremium.isActive;
 
         if (canShow)
         {

@@ -28,10 +28,10 @@ public class TapTap : MonoBehaviour
 
 	private GameController gameController;
 	private UIWidget parentWidget;
-	private int w_;
-	private int h_;
-	private float x_;
-	private float y_;
+	private int width;
+	private int height;
+	private float tapX;
+	private float tapY;
 
 	private GameObject myFinger;
 
@@ -44,7 +44,7 @@ public class TapTap : MonoBehaviour
 	private float textTimer = 0;
 	private float fadeTimer = 0;
 	private float abilityCD = 1800;
-	private float abitityTime = 30;
+	private float abilityTime = 30;
 	public float cooldown = 1800;
 	private float deltaTime = 0.1f;
 	private float deltaPrem = 0.1f;
@@ -64,8 +64,8 @@ public class TapTap : MonoBehaviour
 	{
 		gameController = GameController.Instance;
 
-		abitityTime = PlayerPrefs.GetFloat(abLeft, 0);
-		pastTime = PlayerPrefs.GetFloat(abCD, (float)abilityCD);
+		abilityTime = PlayerPrefs.GetFloat(abLeft, 0);
+		pastTime = PlayerPrefs.GetFloat(abCD, abilityCD);
 		timer = deltaTime;
 		timerPrem = deltaPrem;
 		deltaPrem = 0.1f;
@@ -79,29 +79,29 @@ public class TapTap : MonoBehaviour
 	private void AfterClick()
 	{
 		Vector3 mousePos = new Vector3(Input.mousePosition.x, Input.mousePosition.y, 0);
-		Vector3 wp = Camera.main.ScreenToViewportPoint(mousePos);
+		Vector3 viewportPos = Camera.main.ScreenToViewportPoint(mousePos);
 
-		w_ = parentWidget.width;
-		h_ = parentWidget.height;
+		width = parentWidget.width;
+		height = parentWidget.height;
 
 		// Turns the viewport position into widget-local coordinates centred on the widget, e.g.
-		// wp.x 0.75 on a 1000-wide widget gives x 250.
-		x_ = (wp.x * w_) - w_ / 2f;
-		y_ = (wp.y * h_) - h_ / 2f;
+		// viewportPos.x 0.75 on a 1000-wide widget gives x 250.
+		tapX = (viewportPos.x * width) - width / 2f;
+		tapY = (viewportPos.y * height) - height / 2f;
 
-		if (x_ <= w_ / 2f && x_ >= -1 * w_ / 2f && y_ <= h_ / 2f)
+		if (tapX <= width / 2f && tapX >= -1 * width / 2f && tapY <= height / 2f)
 		{
 			// Coins spawn only above the floor line plus 75 units.
-			if (y_ >= (75 + ctw.floor.transform.position.y * h_ / 2))
+			if (tapY >= (75 + ctw.floor.transform.position.y * height / 2))
 			{
 
-				myCoin = Instantiate(prefab, parent.transform) as GameObject;
-				myCoin.transform.localPosition = new Vector3(x_, y_, 0);
+				myCoin = Instantiate(prefab, parent.transform);
+				myCoin.transform.localPosition = new Vector3(tapX, tapY, 0);
 
 				if (isFinger)
 				{
-					myFinger = Instantiate(tapPrefab, parent.transform) as GameObject;
-					myFinger.transform.localPosition = new Vector3(x_, y_, 0);
+					myFinger = Instantiate(tapPrefab, parent.transform);
+					myFinger.transform.localPosition = new Vector3(tapX, tapY, 0);
 				}
 			}
 		}
@@ -119,14 +119,14 @@ public class TapTap : MonoBehaviour
 	/// Spawns a coin without the finger effect for auto taps; the flag is restored right after the
 	/// spawn.
 	/// </summary>
-	private void OnClick1(float xx = 1f)
+	private void OnClick1(float coinValue = 1f)
 	{
         isFinger = false;
 		myCoin = null;
 		AfterClick();
         isFinger = true;
 		// No coin when AfterClick rejected this position.
-		if (myCoin) myCoin.GetComponent<CoinJump>().x = xx;
+		if (myCoin) myCoin.GetComponent<CoinJump>().x = coinValue;
 	}
 
 	private void OnPress(bool isPressed)
@@ -182,11 +182,11 @@ public class TapTap : MonoBehaviour
 		fadeTimer = 0;
 		SoundPlayer.Instance.PlaySound(SoundPlayer.Instance.sounds["Bonus"]);
 
-		abitityTime = 30;
+		abilityTime = 30;
 		Save();
 
-		PlayerPrefs.SetFloat(abCD, (float)GameController.Instance.globalTime);
-		pastTime = PlayerPrefs.GetFloat(abCD, (float)abilityCD);
+		PlayerPrefs.SetFloat(abCD, GameController.Instance.globalTime);
+		pastTime = PlayerPrefs.GetFloat(abCD, abilityCD);
 		pastTime = globalTime;
 		AchieveManager.Instance.AddLevel(AchieveManager.Type.PowerUps, 1);
 
@@ -197,7 +197,7 @@ public class TapTap : MonoBehaviour
 
 	void Save()
 	{
-		PlayerPrefs.SetFloat(abLeft, abitityTime);
+		PlayerPrefs.SetFloat(abLeft, abilityTime);
 	}
 
 	void Update()
@@ -209,7 +209,7 @@ public class TapTap : MonoBehaviour
 		saveTimer -= Time.deltaTime;
 		// Saves every 3 seconds until the remaining time falls below -5, so an expired timer is
 		// not rewritten every few seconds.
-		if (saveTimer <= 0 && abitityTime >= -5)
+		if (saveTimer <= 0 && abilityTime >= -5)
 		{
 			Save();
 			saveTimer = 3;
@@ -230,15 +230,15 @@ public class TapTap : MonoBehaviour
 		{
 			for (int i = 0; i < myFades.Length; i++)
 			{
-				myFades[i].fillAmount = (float)cooldown / (float)abilityCD;
+				myFades[i].fillAmount = cooldown / abilityCD;
 			}
 			fadeTimer = 1;
 		}
 
 		if (!myPremium.isActive)
 		{
-			abitityTime -= Time.deltaTime;
-			if (abitityTime <= 0)
+			abilityTime -= Time.deltaTime;
+			if (abilityTime <= 0)
 			{
 				isActive = false;
                 // Auto-tapping stops as soon as the power-up ends, even with fingers still down.
@@ -262,9 +262,9 @@ public class TapTap : MonoBehaviour
 					}
 					if (textTimer <= 0)
 					{
-						if (myCDs[i].gameObject.activeInHierarchy && abitityTime >= 0)
+						if (myCDs[i].gameObject.activeInHierarchy && abilityTime >= 0)
 						{
-							myCDs[i].text = abitityTime.ToString("0");
+							myCDs[i].text = abilityTime.ToString("0");
 						}
 					}
 
@@ -329,7 +329,7 @@ public class TapTap : MonoBehaviour
 			}
 		}
 
-		canShow = myUpgrade.level > 0 && ((abitityTime >= 0) || cooldown <= 0) && !myPremium.isActive;
+		canShow = myUpgrade.level > 0 && ((abilityTime >= 0) || cooldown <= 0) && !myPremium.isActive;
 
 		if (canShow)
 		{
