@@ -48,7 +48,7 @@ public class CarJumping : MonoBehaviour
 	public bool isGolden;
     public bool isGoldenFailed;
 
-    float s;
+    float playerSpeed;
     float speedMultiplier;
     float bossMultiplier = 1;
 
@@ -92,9 +92,9 @@ public class CarJumping : MonoBehaviour
 	public void ApplyWheel(int val)
 	{
 		// One wheel model per five levels of val; val 12 enables wheel set 2.
-		int wi = val / 5;
-		wheels.wheel1[wi].SetActive(true);
-		wheels.wheel2[wi].SetActive(true);
+		int wheelIndex = val / 5;
+		wheels.wheel1[wheelIndex].SetActive(true);
+		wheels.wheel2[wheelIndex].SetActive(true);
 	}
 
 	void ChangeWheels()
@@ -184,7 +184,7 @@ public class CarJumping : MonoBehaviour
 		}
     }
  
-	void DeativateAll()
+	void DestroyCar()
 	{
         // The old model is destroyed before a new one is created, so callers must reassign car
         // right after.
@@ -207,7 +207,7 @@ public class CarJumping : MonoBehaviour
         }
 
         // Holiday modes ignore val and always use the holiday hero.
-        DeativateAll();
+        DestroyCar();
 
         if (gameController.isHallow)
         {
@@ -264,7 +264,7 @@ public class CarJumping : MonoBehaviour
         // The accumulated value is discarded; the hero always follows the current era.
         carIndex = eraManager.eraNum;
 
-        DeativateAll();
+        DestroyCar();
 
 		if (gameController.isHallow) 
         {
@@ -322,7 +322,7 @@ public class CarJumping : MonoBehaviour
         // Two regular rivals per era: era 3 picks index 6 or 7.
         carIndex = Random.Range(eraManager.eraNum * 2, (eraManager.eraNum + 1) * 2);
 
-		DeativateAll();
+		DestroyCar();
 
 		if (gameController.isHallow) 
         {
@@ -400,7 +400,7 @@ public class CarJumping : MonoBehaviour
 		isSmallBoss = true;
         isBigBoss = false;
 
-        DeativateAll();
+        DestroyCar();
 
         if (gameController.isHallow)
         {
@@ -456,7 +456,7 @@ public class CarJumping : MonoBehaviour
         isSmallBoss = false;
         isBigBoss = true;
 
-        DeativateAll();
+        DestroyCar();
 
         if (gameController.isHallow)
         {
@@ -569,15 +569,15 @@ public class CarJumping : MonoBehaviour
 			}
 			basic = new Vector3(transform.localPosition.x, 0, 0);
 
-			s = gameController.playerBoost * gameController.playerNerf;
-			speedMultiplier = s / bossMultiplier;
+			playerSpeed = gameController.playerBoost * gameController.playerNerf;
+			speedMultiplier = playerSpeed / bossMultiplier;
 			// Rivals freeze during comics, the tutorial panel, or slow or paused time.
 			if (!gameController.isComic && 
                 !uiController.tutorialPanel.activeInHierarchy &&  
 				Time.timeScale > 0.5f) {
-                // E.g. s = 1, no boss, finishSpeed = 0: coefficient 5.7, so x grows 2.5 * 5.7 =
+                // E.g. playerSpeed = 1, no boss, finishSpeed = 0: coefficient 5.7, so x grows 2.5 * 5.7 =
                 // 14.25 per fixed step.
-                float speedCoef = 5.7f / speedMultiplier - s * gameController.finishSpeed * 0.38f;
+                float speedCoef = 5.7f / speedMultiplier - playerSpeed * gameController.finishSpeed * 0.38f;
 			basic += transform.right * deltaSpeed * speedCoef;
 			}
 		}

@@ -10,8 +10,8 @@ public class CheatButton : MonoBehaviour
     public int num;
 
     /// <summary>
-    /// Jumps straight to era num, then drops a gold rain and resets the race so the new era's cars
-    /// appear.
+    /// Moves one era forward (num above 0) or back, then drops a gold rain and resets the race so
+    /// the new era's cars appear.
     /// </summary>
     void OnClick()
     {

@@ -90,7 +90,7 @@ public class EraManager : MonoBehaviour
     WaitForSeconds nextDelay = new WaitForSeconds(0.05f);
     WaitForSeconds nextLongDelay = new WaitForSeconds(2f);
     WaitForSeconds adsDelay = new WaitForSeconds(2f);
-    WaitForSeconds seletorDelay = new WaitForSeconds(3f);
+    WaitForSeconds selectorDelay = new WaitForSeconds(3f);
 
     int nextAssetIndex = 0;
 
@@ -395,8 +395,8 @@ public class EraManager : MonoBehaviour
     /// </summary>
     void PreloadCars()
     {
-        GameObject Ei = Resources.Load("EraInfo/Era" + (eraNum + 1)) as GameObject;
-        EraInfo eInfo = Ei.GetComponent<EraInfo>();
+        GameObject eraPrefab = Resources.Load("EraInfo/Era" + (eraNum + 1)) as GameObject;
+        EraInfo eInfo = eraPrefab.GetComponent<EraInfo>();
         res_hero = eInfo.hero;
         res_enemy[0] = eInfo.enemy1;
         res_enemy[1] = eInfo.enemy2;
@@ -490,11 +490,11 @@ public class EraManager : MonoBehaviour
     /// <summary>
     /// The Xmas flag wins over the Hallow flag. With neither set, the normal era atlas is used.
     /// </summary>
-    void LoadEraResources(bool isH, bool isX = false)
+    void LoadEraResources(bool isHallow, bool isXmas = false)
     {
-        if (isX)
+        if (isXmas)
             ApplyXmasAtlas();
-        else if (isH)
+        else if (isHallow)
             ApplyHallowAtlas();
         else
             ApplyEraAtlas();
@@ -616,7 +616,7 @@ public class EraManager : MonoBehaviour
 
     IEnumerator Selector()
     {
-        yield return seletorDelay;
+        yield return selectorDelay;
         uiController.ShowPlanetButton(true);
         UIController.Instance.ShowChoicePanel(true);
         CardManager.Instance.ChooseIsActive();
@@ -670,34 +670,34 @@ public class EraManager : MonoBehaviour
             StartCoroutine(InterstAds());
     }
 
-    float lastEraStatus;
-    float lastHallowStatus;
+    float eraStatusTimer;
+    float specialStatusTimer;
 
     int eraStartLevel;
 
     public void CheckEra()
     {
         // The status bars are refreshed at most every 0.2 s instead of every frame.
-        lastEraStatus -= Time.deltaTime;
-        lastHallowStatus -= Time.deltaTime;
+        eraStatusTimer -= Time.deltaTime;
+        specialStatusTimer -= Time.deltaTime;
         if (eraStatus >= 1f)
         {
             NextEra();
         }
         if (gameController.isHallow)
         {
-                	if (lastHallowStatus <= 0)
+                	if (specialStatusTimer <= 0)
 				{
 					uiController.UpdateSpecialStatus(currentLevelHallow);
-					lastHallowStatus = 0.2f;
+					specialStatusTimer = 0.2f;
 				}
         }
         else if (gameController.isXmas)
         {
-            if (lastHallowStatus <= 0)
+            if (specialStatusTimer <= 0)
             {
                 uiController.UpdateSpecialStatus(currentLevelXmas);
-                lastHallowStatus = 0.2f;
+                specialStatusTimer = 0.2f;
             }
         }
         else
@@ -705,10 +705,10 @@ public class EraManager : MonoBehaviour
             eraStartLevel = totalLevels*(replays-1)/11;
             if (eraNum > 0)
                 eraStartLevel = requiredLevel[eraNum - 1]+totalLevels*(replays-1)/11;
-        	if (lastEraStatus <= 0)
+        	if (eraStatusTimer <= 0)
         	{
         			uiController.UpdateEraStatus(currentLevel,requiredLevel[eraNum]+totalLevels*(replays-1)/11, eraStartLevel);
-        			lastEraStatus = 0.2f;
+        			eraStatusTimer = 0.2f;
         	}
     	}
     }

@@ -86,11 +86,11 @@ public class MoveFinish : MonoBehaviour {
 	/// big boss (big boss wins if both flags are set).
 	/// </summary>
 	void RecalculateDistance(){
-		CarJumping ypa = gameController.enemy;
+		CarJumping enemy = gameController.enemy;
 		int dist = 1;
-		if (ypa.isSmallBoss)
+		if (enemy.isSmallBoss)
 			dist = 3;
-		if (ypa.isBigBoss)
+		if (enemy.isBigBoss)
 			dist = 6;
 		gameController.SetLevelDistance (dist);
 	}
@@ -341,14 +341,14 @@ public class MoveFinish : MonoBehaviour {
 		PlayerPrefs.Save ();
     }
 
-	float s_;
-	float p_;
+	float playerSpeed;
+	float scrollStep;
 
 	void FixedUpdate() {
-		s_ = gameController.playerBoost * gameController.playerNerf;
-		p_ = s_ * gameController.finishSpeed;
+		playerSpeed = gameController.playerBoost * gameController.playerNerf;
+		scrollStep = playerSpeed * gameController.finishSpeed;
 		// Movement stops while the game is paused or slowed below half speed.
 		if(Time.timeScale > 0.5f)
-			me.leftAnchor.absolute -= (int) p_;
+			me.leftAnchor.absolute -= (int) scrollStep;
     }
 }

@@ -40,11 +40,9 @@ public class Teleport : MonoBehaviour
 
         // The enemy's offset from the start is measured before the anchors move, so it keeps its
         // progress along the level.
-        float paralelogram = gameController.enemy.gameObject.transform.position.x;
-        float paralelogramStart = gameController.start.gameObject.transform.position.x;
-        float delta = paralelogram - paralelogramStart;
-
-        Vector3 posx = gameController.enemy.gameObject.transform.position;
+        float enemyX = gameController.enemy.gameObject.transform.position.x;
+        float startX = gameController.start.gameObject.transform.position.x;
+        float delta = enemyX - startX;
 
         // Finish anchored at 1900 and start at 1900 minus the level distance keeps the level
         // length the same.
