@@ -131,7 +131,7 @@ public class Achieve : MonoBehaviour
             }
             if (gameObject.activeInHierarchy)
             {
-                statusFill.fillAmount = (float)level / (float)levels[rewardNum];
+                statusFill.fillAmount = level / levels[rewardNum];
                 rewardAmount.text = ((rewardNum + 1) * 5).ToString();
 
                 localizator.SetVal(level, 5, levels[rewardNum], ": " + level + "/" + levels[rewardNum]);
@@ -177,7 +177,7 @@ public class Achieve : MonoBehaviour
             if (gameObject.activeInHierarchy)
             {
 
-                statusFill.fillAmount = (float)1;
+                statusFill.fillAmount = 1;
                 rewardAmount.text = "";
 
                 // Once every tier is claimed the display shows the final threshold as complete.

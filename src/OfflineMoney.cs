@@ -64,14 +64,14 @@ public class OfflineMoney : MonoBehaviour
         
         // Cap is one hour plus one minute per level: level 10 allows 4200 seconds.
         if(seconds > 3600f + 60f * myUpgrade.level) {
-            seconds = (int)3600f + 60 * myUpgrade.level;
+            seconds = 3600 + 60 * myUpgrade.level;
         }
 
         if(pastTime == 0) {
             seconds = 0;
         }
 
-        // Integer division first: 4200 seconds gives 4200 / 30 × 60 = 8400; under 91 seconds gives
+        // Integer division first: 4200 seconds gives 4200 / 30 × 60 = 8400; under 30 seconds gives
         // 0.
         yourMoney = seconds/30*60;
         // Amounts up to 240, or any during the tutorial, are dropped without showing the popup.

@@ -48,12 +48,10 @@ private float fakePet = 1.1323826f;
 private float costMultHigh = 1.00075f;
 private Color premiumColor = new Color(0.011764706f,0.29411766f,0.003921569f);
 int rep = 1;
-int la;
+int levelsToBuy;
 public float findMps;
 float CostCoeff(int i){
-float cost = 1f;
-cost = costCoeff;
-return cost;
+return costCoeff;
 }
 /// <summary>
 /// Price of the next single level: basicCost * costCoeff^level, compounded one step at a time. With
@@ -62,8 +60,7 @@ return cost;
 float CountCost(){
 float tempCost = basicCost;
 for(int i = 0;i < level;i++){
-float add = tempCost * CostCoeff(i);
-tempCost = add;
+tempCost *= CostCoeff(i);
 }
 return tempCost;
 }
@@ -73,11 +70,11 @@ return tempCost;
 /// </summary>
 float CountCost10(){
 float cost = CountCost();
-float costTemp = 0f;
+float seriesSum = 0f;
 for(int i = 0;i < 10;i++){
-costTemp += Mathf.Pow(costCoeff,i);
+seriesSum += Mathf.Pow(costCoeff,i);
 }
-cost *= costTemp;
+cost *= seriesSum;
 return cost;
 }
 /// <summary>
@@ -153,13 +150,13 @@ fakeCommonBoost *= costMultHigh*fakeCommon;
 return bonus;
 }
 /// <summary>
-/// Display bonus after l levels, weighted by the precomputed fakeMultPow table; l must stay within
-/// that table for the first 250 levels.
+/// Display bonus after levelCount levels, weighted by the precomputed fakeMultPow table; levelCount must
+/// stay within that table for the first 250 levels.
 /// </summary>
-float CalculateCommonBoost(int l){
+float CalculateCommonBoost(int levelCount){
 float bonus = 0f;
 float mult = 0f;
-for(int i = 0;i < l;i++){
+for(int i = 0;i < levelCount;i++){
 if(i < 250){
 mult = UpgradeManager.Instance.fakeMultPow[i];
 bonus += boostCoeff*mult;
@@ -221,16 +218,16 @@ StartCoroutine(UpdateUIOnAwake());
 void Save(){
 PlayerPrefs.SetInt("Level" + type, level);
 }
-bool CheckMoney(float c){
-return GameController.Instance.money >= c;
+bool CheckMoney(float amount){
+return GameController.Instance.money >= amount;
 }
 bool CheckCrystals(){
 return GameController.Instance.crystals >= cost;
 }
 
-public void BuyBoost(int l){
+public void BuyBoost(int levelCount){
 SoundPlayer.Instance.PlaySound(SoundPlayer.Instance.sounds["Upgrade"]);
-level += l;
+level += levelCount;
 Save();
 // A level of 0 or 1 after buying is treated as a first purchase.
 if (level < 2){
@@ -293,10 +290,10 @@ case 2:
 upgradeLocalizator.SetVal(10f + 0.1f*level, 1, -1f);
 break; 
 case 3:
-upgradeLocalizator.SetVal(5f + (float)level/5f, 1, -1f);
+upgradeLocalizator.SetVal(5f + level/5f, 1, -1f);
 break; 
 case 4:
-upgradeLocalizator.SetVal((float)50*(1 + 0.01f*level), 1, -1f);
+upgradeLocalizator.SetVal(50f*(1 + 0.01f*level), 1, -1f);
 break; 
 case 5:
 upgradeLocalizator.SetVal(15f + 0.1f*level, 1, -1f);
@@ -375,47 +372,47 @@ levelText.gameObject.GetComponent<Pet.CodeExamples>().SetVal(level, 1, -1f);
 if(progress){
 // Fills through each block of maxLevel levels. With maxLevel 10, level 11 fills 0 and level 10
 // fills 0.9.
-progress.fillAmount = (float)((level - 1)%maxLevel)/(float)maxLevel;
+progress.fillAmount = (float)((level - 1)%maxLevel)/maxLevel;
 }
 }
 void UIPlusBonus(){
-la = 1;
+levelsToBuy = 1;
 if(UpgradeManager.Instance.isX10){
-la = 10;
+levelsToBuy = 10;
 }
 if(UpgradeManager.Instance.isMax){
-la = levelsAvailable;
+levelsToBuy = levelsAvailable;
 }
 if(plusBonus){ 
 if(group == UpgradeManager.Group.tap){
-plusBonus.gameObject.GetComponent<Pet.CodeExamples>().SetVal(la/10f, 1, -1f);
+plusBonus.gameObject.GetComponent<Pet.CodeExamples>().SetVal(levelsToBuy/10f, 1, -1f);
 }else if(group == UpgradeManager.Group.car){
 float mult = 0;
-for(int i = 0;i < la;i++){
+for(int i = 0;i < levelsToBuy;i++){
 // fakeMultPow is indexed by level, so from 10000 on a weight of 1 is used to stay inside the
 // table.
-mult += level+i < 10000? UpgradeManager.Instance.fakeMultPow[level+i] : 1f;
+mult += level+i < UpgradeManager.Instance.fakeMultPow.Length? UpgradeManager.Instance.fakeMultPow[level+i] : 1f;
 }
 plusBonus.text = "+ " + UIController.Instance.MoneyParser(boostCoeff*50000f*mult) + " MPS";
 }else if(group == UpgradeManager.Group.pets){
 float pow = 0;
-for(int i = 0;i < la;i++){
+for(int i = 0;i < levelsToBuy;i++){
 pow += Mathf.Pow(fakePet,level+i);
 }
 plusBonus.text = "+ " + UIController.Instance.MoneyParser(boostCoeff*50000f*pow)+ " MPS";
 }else if(group == UpgradeManager.Group.common){
 float bonus = 0;
-float bc = 0;
-float bp = 0;
-for(int i = 0;i < la;i++){
-bc = FindCommonBoost(i);
-bp = level+i < 10000? UpgradeManager.Instance.fakeMultPow[level+i] : 1f;
+float boost = 0;
+float weight = 0;
+for(int i = 0;i < levelsToBuy;i++){
+boost = FindCommonBoost(i);
+weight = level+i < UpgradeManager.Instance.fakeMultPow.Length? UpgradeManager.Instance.fakeMultPow[level+i] : 1f;
 // Past level 250 the gain is the growth of the compounded total rather than an added term.
-bonus += (level+i < 250? bc*bp : CalculateCommonBoost(level+i)*(bc*fakeCommon-1f ));
+bonus += (level+i < 250? boost*weight : CalculateCommonBoost(level+i)*(boost*fakeCommon-1f ));
 }
 plusBonus.text = "+ " +UIController.Instance.MoneyParser(bonus*50000f) + " MPS";
 if(type == 19){
-plusBonus.text = "+ " + la + " min";
+plusBonus.text = "+ " + levelsToBuy + " min";
 }
 }else if(group == UpgradeManager.Group.boosters){
 plusBonus.text = string.Empty;

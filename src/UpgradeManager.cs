@@ -16,11 +16,11 @@ public class UpgradeManager : MonoBehaviour {
 	public Sprite progressFill1;
 	public Sprite progressFill2;
 
+	public float [] costMult;
 	/// <summary>
 	/// textAssets is indexed in step with upgradeInfos, so both arrays need the same order and
 	/// length.
 	/// </summary>
-	public float [] costMult;
 	public LocalizedAssetBase[] textAssets;
 
 	public bool isX10;
@@ -141,7 +141,7 @@ public class UpgradeManager : MonoBehaviour {
 		// Precomputed powers of fakeMult for exponents 0 to 9999; for example entry 100 is about
 		// 3.46.
 		fakeMultPow = new float[10000];
-		for (int i = 0; i < 10000; i++) {
+		for (int i = 0; i < fakeMultPow.Length; i++) {
 			fakeMultPow[i] = Mathf.Pow(fakeMult, i);
 		}
 	}
