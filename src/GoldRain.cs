@@ -18,7 +18,7 @@ public class GoldRain : MonoBehaviour
     public UIButton[] myBtns;
     public UI2DSprite[] myFades;
 
-    private UIWidget p;
+    private UIWidget parentWidget;
     private Vector3 coinPos;
 
     private float maxLength;
@@ -30,50 +30,50 @@ public class GoldRain : MonoBehaviour
         // Three hours in seconds.
         maxLength = 3 * 3600;
         cooldown = 0;
-        p = parent.GetComponent<UIWidget>();
+        parentWidget = parent.GetComponent<UIWidget>();
         coinPos = new Vector3(0f, 0f, 0f);
         ctw = parent.GetComponent<CoinTweener>();
         dropDelay = new WaitForSeconds(0.01f);
     }
 
-    private int w_;
-    private int h_;
-    GameObject c_;
+    private int width;
+    private int height;
+    GameObject coin;
     WaitForSeconds dropDelay;
-    IEnumerator DropCoin(float s, float x = 1f, bool isCrystal = false)
+    IEnumerator DropCoin(float delay, float x = 1f, bool isCrystal = false)
     {
-        yield return new WaitForSeconds(s);
-        w_ = p.width;
-        h_ = p.height;
+        yield return new WaitForSeconds(delay);
+        width = parentWidget.width;
+        height = parentWidget.height;
         // x spans the widget width around its centre; y sits a third of the height above centre.
-        coinPos.x = Random.Range(-w_ / 2f, w_ / 2f);
-        coinPos.y = h_ / 3f;
-        c_ = Instantiate(prefab, parent.transform) as GameObject;
-        c_.transform.localPosition = coinPos;
-        c_.GetComponent<CoinJump>().x = x;
-        if(isCrystal) c_.GetComponent<CoinJump>().isCrystal = true;
+        coinPos.x = Random.Range(-width / 2f, width / 2f);
+        coinPos.y = height / 3f;
+        coin = Instantiate(prefab, parent.transform);
+        coin.transform.localPosition = coinPos;
+        coin.GetComponent<CoinJump>().x = x;
+        if(isCrystal) coin.GetComponent<CoinJump>().isCrystal = true;
     }
 
-    IEnumerator DropCoinOptimized(int num, float x = 1f, bool isCrystal = false)
+    IEnumerator DropCoinOptimized(int count, float x = 1f, bool isCrystal = false)
     {
-        for(int i = 0; i < num; i++)
+        for(int i = 0; i < count; i++)
         {
-            // One coin every 0.01 seconds, so num coins take about num/100 seconds.
+            // One coin every 0.01 seconds, so count coins take about count/100 seconds.
             yield return dropDelay;
-            w_ = p.width;
-            h_ = p.height;
-            coinPos.x = Random.Range(-w_ / 2f, w_ / 2f);
-            coinPos.y = h_ / 3f;
-            c_ = Instantiate(prefab, parent.transform) as GameObject;
-            c_.transform.localPosition = coinPos;
-            c_.GetComponent<CoinJump>().x = x;
-            if(isCrystal) c_.GetComponent<CoinJump>().isCrystal = true;
+            width = parentWidget.width;
+            height = parentWidget.height;
+            coinPos.x = Random.Range(-width / 2f, width / 2f);
+            coinPos.y = height / 3f;
+            coin = Instantiate(prefab, parent.transform);
+            coin.transform.localPosition = coinPos;
+            coin.GetComponent<CoinJump>().x = x;
+            if(isCrystal) coin.GetComponent<CoinJump>().isCrystal = true;
         }
     }
 
-    public void SpawnOnFinish(int num = 4, float x = 1f, bool isCrystal = false)
+    public void SpawnOnFinish(int count = 4, float x = 1f, bool isCrystal = false)
     {
-        StartCoroutine(DropCoinOptimized(num, x, isCrystal));
+        StartCoroutine(DropCoinOptimized(count, x, isCrystal));
     }
 
     IEnumerator Disable()

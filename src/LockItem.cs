@@ -100,12 +100,12 @@ public class LockItem : MonoBehaviour
     //create analitycs event for this item
     private void CreateAnalitycsEvent()
     {
-        string analitycsHead = Pet.AnalitycsEventType.ShopItemBuy.ToString(); //eType = ShopItemBuy
+        string eventName = Pet.AnalitycsEventType.ShopItemBuy.ToString(); //eventName = ShopItemBuy
         Firebase.Analytics.Parameter eParam1 = new Firebase.Analytics.Parameter("ShopType", typeLock.ToString()); //parameter #1 - shop name
         Firebase.Analytics.Parameter eParam2 = new Firebase.Analytics.Parameter("Index", itemIndex); //parameter #2 - item index
         Firebase.Analytics.Parameter eParam3 = new Firebase.Analytics.Parameter("Price", price); //parameter #3 - item price
 
-        analitycsEvent = new Pet.AnalitycsEvent(analitycsHead); //create new analytic event
+        analitycsEvent = new Pet.AnalitycsEvent(eventName); //create new analytic event
         analitycsEvent.AddParameter(eParam1);
         analitycsEvent.AddParameter(eParam2);
         analitycsEvent.AddParameter(eParam3);
@@ -114,19 +114,19 @@ public class LockItem : MonoBehaviour
 
     //locks
 
-    private void UpdateLockUI(bool flag) //setting this bool (lock / unlock) to the local or global lock
+    private void UpdateLockUI(bool isUnlocked) //setting this bool (lock / unlock) to the local or global lock
     {
-        // flag true means unlocked, so the lock overlay is shown only while flag is false.
+        // The lock overlay is shown only while isUnlocked is false.
         if (useGlobalLock) //if we want to use global lock and not a local one
         {
             if (RVC != null)
             {
-                RVC.UpdateLockUI(typeLock, flag); //set lock UI
+                RVC.UpdateLockUI(typeLock, isUnlocked); //set lock UI
             }
         }
         else if (localLockUI != null) //else set to the local one
         {
-            localLockUI.SetActive(!flag);
+            localLockUI.SetActive(!isUnlocked);
         }
         else
         {

@@ -20,24 +20,24 @@ public class ProfessorReward : MonoBehaviour {
 		gold,
 		crystal
 	}
-	Abilities abilites;
+	Abilities abilities;
 	// Use this for initialization
 	void Awake () {
-		abilites = Abilities.Instance;
-		smallCrit = abilites.smallCrit;
-		tapTap = abilites.tapTap;
-		moneyMult = abilites.moneyMultiplierSmall;
-		smallSpeed = abilites.smallSpeed;
+		abilities = Abilities.Instance;
+		smallCrit = abilities.smallCrit;
+		tapTap = abilities.tapTap;
+		moneyMult = abilities.moneyMultiplierSmall;
+		smallSpeed = abilities.smallSpeed;
 	}
 	void OnEnable () {
 		amount = 0;
 		// Rolls 0 to 9: 0-3 is one of the four boosts, 4-6 gold, 7-9 crystals.
-		int i = UnityEngine.Random.Range(0, 10);
+		int roll = UnityEngine.Random.Range(0, 10);
 		quant.text = string.Empty;
-		type = i;
-		if (i >= 7) {
+		type = roll;
+		if (roll >= 7) {
 			type = (int)Type.crystal;
-		} else if (i >= 4) {
+		} else if (roll >= 4) {
 			type = (int)Type.gold;
 		} 
 		// A boost whose upgrade is not owned becomes gold, so gold is also the fallback.

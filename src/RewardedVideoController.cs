@@ -207,14 +207,14 @@ public class RewardedVideoController : MonoBehaviour
         // three gets 1, 1.25 and 1.25.
         for (int i = 0; i < lockItems.Count; i++) //we are creating a mass with available objects
         {
-            int reward = 0;
+            int multiplierIndex = 0;
             foreach (var listItem in lockItems[i].listItems)
             {
                 listItem.useMultiplier = !dontUseMultipliers;
-                if (reward < itemsRewardMultiplier.Length)
+                if (multiplierIndex < itemsRewardMultiplier.Length)
                 {
-                    listItem.multiplier = itemsRewardMultiplier[reward];
-                    reward++;
+                    listItem.multiplier = itemsRewardMultiplier[multiplierIndex];
+                    multiplierIndex++;
                 } else
                 {
                     // Items past the array end keep their serialized multiplier.
@@ -417,15 +417,15 @@ public class RewardedVideoController : MonoBehaviour
     /// <summary>
     /// One overlay per lock type is shared by all global-lock items of that type.
     /// </summary>
-    public void UpdateLockUI(TypeOfLock typeLock, bool flag)
+    public void UpdateLockUI(TypeOfLock typeLock, bool isUnlocked)
     {
         switch (typeLock)
         {
             case TypeOfLock.SimpleLock:
-                simpleLockUI.SetActive(!flag); //sets a Lock
+                simpleLockUI.SetActive(!isUnlocked); //sets a Lock
                 break;
             case TypeOfLock.Shop:
-                shopLockUI.SetActive(!flag); //sets a Lock
+                shopLockUI.SetActive(!isUnlocked); //sets a Lock
                 break;
             default:
                 break;
@@ -606,7 +606,7 @@ public class RewardedVideoController : MonoBehaviour
 
     static string result = string.Empty;
     static int secs, mins, hours;
-    static float microsecs;
+    static float secondsFraction;
     /// <summary>
     /// Above 3600 seconds the result shows hours and minutes, otherwise minutes and seconds, and
     /// fractions are dropped. 3725 gives "1h:02m", 125.5 gives "2m:05s", and exactly 3600 gives
@@ -614,7 +614,7 @@ public class RewardedVideoController : MonoBehaviour
     /// </summary>
     public static string SecondsToTime(float seconds) //convert seconds to time (29:59)
     {
-        microsecs = seconds - (int)seconds;   // 0.5667 def
+        secondsFraction = seconds - (int)seconds;   // 0.5667 def
         if (seconds > 3600f)
         {
             hours = ((int)seconds) / 3600;

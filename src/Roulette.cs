@@ -142,12 +142,12 @@ public class Roulette : MonoBehaviour {
         // Chances are percentages summed in list order; a roll of 0–99 picks the first prize whose
         // running total exceeds it. If the chances sum below 100 the rest falls back to prize 0.
         int rand = Random.Range(0, 100);
-        int rSumm = 0;
+        int chanceSum = 0;
         destination = 0;
         for (int i = 0; i < roulettePrizes.Count; i++)
         {
-            rSumm += roulettePrizes[i].chance;
-            if (rand < rSumm)
+            chanceSum += roulettePrizes[i].chance;
+            if (rand < chanceSum)
             {
                 destination = i;
                 break;

@@ -67,8 +67,8 @@ public class StatisticsManager : MonoBehaviour {
 	string[] names = {"Total Taps", "Crit Chance", "Speed Bonus", "Tap Multiplier", "Chests Opened", "Professor Gifts", "Cards Found", "Max Level", "Gold Earned", "Crystals Earned", "Races Won", "Bosses Won", "Roulette Taps", "Total Time"};
 	
 
-	GameObject s_;
-	StatInfo si_;
+	GameObject statRow;
+	StatInfo statInfo;
  	
 	public void SetStat(Type t, float val) {
 		statInfos[(int)t].value = val;
@@ -109,21 +109,21 @@ public class StatisticsManager : MonoBehaviour {
 		// Fixed at 14 rows; names and textAssets must have at least that many entries, matching
 		// Type.
 		for (int i = 0; i < 14; i++) {
-			s_ = Instantiate(statPrefab, par.gameObject.transform) as GameObject;
-			si_ = new StatInfo();
-			si_.type = (Type)i;
-			si_.name = names[i];
-			si_.value = PlayerPrefs.GetFloat("stat_" + si_.type, 0);
-			si_.label = s_.GetComponent<StatPanel>().statName;
-			si_.label2 = s_.GetComponent<StatPanel>().statValue;
-			statInfos.Add(si_);
-			s_.GetComponent<UIDragScrollView>().scrollView = scrollView;
+			statRow = Instantiate(statPrefab, par.gameObject.transform);
+			statInfo = new StatInfo();
+			statInfo.type = (Type)i;
+			statInfo.name = names[i];
+			statInfo.value = PlayerPrefs.GetFloat("stat_" + statInfo.type, 0);
+			statInfo.label = statRow.GetComponent<StatPanel>().statName;
+			statInfo.label2 = statRow.GetComponent<StatPanel>().statValue;
+			statInfos.Add(statInfo);
+			statRow.GetComponent<UIDragScrollView>().scrollView = scrollView;
 
-			si_.label.text = si_.name;
-			si_.label.gameObject.GetComponent<LocalizedTextBehaviour>().LocalizedAsset = (LocalizedText)textAssets[i];
+			statInfo.label.text = statInfo.name;
+			statInfo.label.gameObject.GetComponent<LocalizedTextBehaviour>().LocalizedAsset = (LocalizedText)textAssets[i];
 			// Shows the raw value until the first UpdateText, so time and gold are unformatted at
 			// start.
-			si_.label2.text = si_.value.ToString();
+			statInfo.label2.text = statInfo.value.ToString();
 		}
 		par.Reposition();
 	}
