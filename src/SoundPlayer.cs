@@ -159,9 +159,9 @@ public class SoundPlayer : MonoBehaviour {
 	/// <summary>
 	/// Only the sources in the array are muted, not temporary one-shot or named loop objects.
 	/// </summary>
-	public void MuteSounds(bool flag) {
+	public void MuteSounds(bool mute) {
 		foreach(AudioSource source in sources) {
-			source.mute = flag;
+			source.mute = mute;
 		}
 	}
 

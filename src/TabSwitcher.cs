@@ -17,12 +17,12 @@ void Start ()
 SwitchTab(0, false);
 }
 /// <summary>
-/// tabs, panels and news must each have an entry at num; every tab needs a TabClick component on
+/// tabs, panels and news must each have an entry at tab; every tab needs a TabClick component on
 /// the same object.
 /// </summary>
-public void SwitchTab (int num, bool repos = true) 
+public void SwitchTab (int tab, bool repos = true) 
 {
-activeTab = num;
+activeTab = tab;
 for(int i = 0; i < tabs.Length; i++)
 {
 // Every tab is reset to passive first, then the chosen one is set active.
@@ -31,23 +31,23 @@ tabs[i].sprite2D = tabs[i].gameObject.GetComponent<TabClick>().tabPassive;
 tabs[i].gameObject.GetComponent<TabClick>().iconPassive.SetActive(true);
 tabs[i].gameObject.GetComponent<TabClick>().iconActive.SetActive(false);
 }
-tabs[num].color = activeColor;
-tabs[num].sprite2D = tabs[num].gameObject.GetComponent<TabClick>().tabActive;
-tabs[num].gameObject.GetComponent<TabClick>().iconPassive.SetActive(false);
-tabs[num].gameObject.GetComponent<TabClick>().iconActive.SetActive(true);
+tabs[tab].color = activeColor;
+tabs[tab].sprite2D = tabs[tab].gameObject.GetComponent<TabClick>().tabActive;
+tabs[tab].gameObject.GetComponent<TabClick>().iconPassive.SetActive(false);
+tabs[tab].gameObject.GetComponent<TabClick>().iconActive.SetActive(true);
 for(int l = 0; l < panels.Length; l++)
 {
 panels[l].SetActive(false);
 }
-panels[num].SetActive(true);
+panels[tab].SetActive(true);
 // Opening a tab hides its "news" marker.
-news[num].SetActive(false);
+news[tab].SetActive(false);
 if(repos){
 // Only the first two tabs have tables that need repositioning.
-if(num == 0){
+if(tab == 0){
 UIController.Instance.tables[0].Reposition();
 }
-if(num == 1){
+if(tab == 1){
 UIController.Instance.tables[1].Reposition();
 }
 } 

@@ -32,7 +32,7 @@ public class TutorialClicker : MonoBehaviour {
 	void OnEnable() {
 		isFreeze = true;
 		StartCoroutine(UnfreezeButton());
-		// On returning at the second step, the first tab is reopened.
+		// On returning at the second step, tab 1 is reopened.
 		if (status == 1) {
 			UIController.Instance.ShowTab(1);
 		}

@@ -84,17 +84,17 @@ public class UIController : MonoBehaviour
 		return string.Format("{0:00}:{1:00}", s / 60, s % 60);
 	}
 
-	public void ActivateNew(int tab, bool flag)
+	public void ActivateNew(int tab, bool isActive)
 	{
-		tabSwitcher.news[tab].SetActive(flag);
+		tabSwitcher.news[tab].SetActive(isActive);
 	}
 
 	/// <summary>
 	/// 0 a plain rival, 1 a small boss, 2 a boss, 3 a golden rival.
 	/// </summary>
-	public void SetBossIcon(int val)
+	public void SetBossIcon(int index)
 	{
-		bossIcon.sprite2D = bossIcons[val];
+		bossIcon.sprite2D = bossIcons[index];
 	}
 
 	/// <summary>
@@ -139,14 +139,14 @@ public class UIController : MonoBehaviour
 		specialLabel.text = current + "/55";
 	}
 
-	public void ShowTutorial(bool flag)
+	public void ShowTutorial(bool show)
 	{
-		tutorialPanel.SetActive(flag);
+		tutorialPanel.SetActive(show);
 	}
 
-	public void ShowTab(int num)
+	public void ShowTab(int tab)
 	{
-		tabSwitcher.SwitchTab(num);
+		tabSwitcher.SwitchTab(tab);
 	}
 
 	public void ShowBossTutorial()
@@ -160,19 +160,19 @@ public class UIController : MonoBehaviour
 		cardTutorial.SetActive(true);
 	}
 
-	public void ShowChoicePanel(bool flag)
+	public void ShowChoicePanel(bool show)
 	{
-		choicePanel.SetActive(flag);
+		choicePanel.SetActive(show);
 	}
 
-	public void ShowPlanetButton(bool flag)
+	public void ShowPlanetButton(bool show)
 	{
-		planetButton.SetActive(flag);
+		planetButton.SetActive(show);
 	}
 
-	public void SetBackFromHallow(bool flag)
+	public void SetBackFromHallow(bool isActive)
 	{
-		backFromHallow.SetActive(flag);
+		backFromHallow.SetActive(isActive);
 	}
 
 	public void EndComic()
