@@ -18,7 +18,6 @@ public class MoveFinish : MonoBehaviour {
 
 	GameController gameController;
 	UIController uiController;
-	CarJumping en_;
 
 	WaitForSeconds playerDelay, trigDelay;
 
